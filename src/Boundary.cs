@@ -1,0 +1,10 @@
+using UnityEngine;
+/// <summary>
+/// Serializable so min and max show in the inspector. Both default to zero.
+/// </summary>
+[System.Serializable]
+public class Boundary
+{
+	public Vector2 min = Vector2.zero;
+	public Vector2 max = Vector2.zero; 
+}

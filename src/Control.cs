@@ -1,0 +1,210 @@
+using UnityEngine;
+
+[RequireComponent (typeof(CharacterController))]
+public class Control : MonoBehaviour
+{
+	public Stick moveJoystick;
+	public Stick rotateJoystick;
+	public EZGUIControler GUIPauseControler;
+	public Transform cameraTransform;
+	public float speed = 5;
+	public GUISkin skin;
+	public Transform leftCircle;
+    public Transform rightCircle;
+	
+	private float speedFromSuit;
+	
+	private Transform thisTransform;
+	private CharacterController character;
+	private Vector3 velocity;
+	private AnimationController animationCon;
+	private AutoFire autoFireLeft;
+	private AutoFire autoFireRight;
+	private paodanLauncher paodanLau;
+	private PlayerCollision playerCo;
+	private bool isEnemyIn = false;
+	private Vector3 closestDistanceEnemy = Vector3.forward;
+	private float menuFly;
+	private bool touchFlag = true;
+	private bool touchFlagLeft = true;
+	private Camera GuiCamera;
+	private Vector3 tempVector = Vector3.zero;
+
+    private Transform leftTr;
+    private Transform rightTr;
+
+    // Use this for initialization
+    public virtual void Start ()
+    {
+        thisTransform = (Transform)GetComponent(typeof(Transform));
+        character = (CharacterController)GetComponent(typeof(CharacterController));
+
+        playerCo = (PlayerCollision)GameObject.Find("Player").GetComponent(typeof(PlayerCollision));
+
+        animationCon = (AnimationController)GameObject.Find("Player").GetComponent(typeof(AnimationController));
+
+        autoFireLeft = (AutoFire)GameObject.Find("/Player/chicken/rightGunCube").GetComponent(typeof(AutoFire));
+        autoFireRight = (AutoFire)GameObject.Find("/Player/chicken/leftGunCube").GetComponent(typeof(AutoFire));
+        paodanLau = (paodanLauncher)GameObject.Find("/Player/chicken/paodanCube").GetComponent(typeof(paodanLauncher));
+
+        GuiCamera = (Camera)GameObject.FindWithTag("GUICamera").GetComponent(typeof(Camera));
+        leftTr = (Transform)Instantiate(leftCircle);
+        rightTr = (Transform)Instantiate(rightCircle);
+        // Both circles are parked at y 100 while their stick is untouched. Update moves them to
+        // the press point and back.
+        int tempmax = 100;
+        Vector3 tempVecMax = rightTr.position;
+        tempVecMax.y = tempmax;
+        rightTr.position = tempVecMax;
+        tempVecMax = leftTr.position;
+        tempVecMax.y = tempmax;
+        leftTr.position = tempVecMax;
+
+        // suitFlag 1 multiplies move speed by 1.4, so speed 5 becomes 7 at full stick.
+        if (MenuControl.suitFlag == 1)
+        {
+            speedFromSuit = 1.4f;
+        }
+        else
+        {
+            speedFromSuit = 1.0f;
+        }
+    }
+	
+	public virtual void FaceMovementDirection()
+	{
+		bool boolTemp = true;
+		Vector3 horizontalVelocity = character.velocity;
+		horizontalVelocity.y = 0;
+		Vector3 tempVec3 = new Vector3(rotateJoystick.position.x,0, rotateJoystick.position.y);
+
+		if(rotateJoystick.isTouched == boolTemp)
+		{
+			// With auto-aim on, the stick direction is ignored. If no enemy is detected, the
+			// facing stays unchanged while aiming.
+			if(MapSelect.isAutoAim == true)
+			{
+				if(isEnemyIn == true)
+					thisTransform.forward = closestDistanceEnemy.normalized;
+			}
+			else	
+				thisTransform.forward = tempVec3.normalized;	
+		}	
+		else
+			if(horizontalVelocity.magnitude > 0.1f)
+				thisTransform.forward = horizontalVelocity.normalized;
+	}
+	
+	public virtual void OnEndGame()
+	{
+		// Disabling this component as well stops Update from moving or firing after the game ends.
+		moveJoystick.Disable();
+		rotateJoystick.Disable();
+		enabled = false;
+	}
+	
+	// Update is called once per frame
+	public virtual void Update ()
+	{
+        bool tempBool = true;
+		Vector3 direction = cameraTransform.TransformDirection(new Vector3(moveJoystick.position.x, 0, moveJoystick.position.y));
+		direction.y = 0;
+		direction.Normalize();
+        
+		Vector2 temp = new Vector2(Mathf.Abs(moveJoystick.position.x), Mathf.Abs(moveJoystick.position.y));
+		direction *= speedFromSuit * speed * (temp.x > temp.y?temp.x: temp.y);
+		direction += velocity;
+		direction += Physics.gravity;
+		direction *= Time.deltaTime;
+
+		character.Move(direction);
+		FaceMovementDirection();
+
+
+		// While paused, both sticks are reset and disabled every frame. They stay disabled until
+		// OnableButton is called.
+		if(GUIPauseControler.isPause == tempBool)
+		{
+			DisableButton();
+		}	
+		else
+		{
+			// The touch flags make press actions run once per press and release actions once per
+			// release.
+			if(moveJoystick.isTouched == tempBool && touchFlagLeft == true)
+			{
+				// Converts the stick's screen centre through the GUI camera, using the circle's
+				// own z as depth.
+				tempVector = GuiCamera.ScreenToWorldPoint(new Vector3(moveJoystick.guiCenter.x, moveJoystick.guiCenter.y, leftTr.position.z));
+				leftTr.position = tempVector;
+				touchFlagLeft = false;
+			}
+
+			if(moveJoystick.isTouched == false && touchFlagLeft == false)
+			{
+				int tempInt = 100;
+				Vector3 tempVector = leftTr.position;
+				tempVector.y = tempInt;
+				leftTr.position = tempVector;
+				touchFlagLeft = true;
+			}
+
+			if(rotateJoystick.isTouched == tempBool && touchFlag == true)
+			{
+				// All fire components start together on the press frame and stop together on
+				// release, so they stay in step.
+				animationCon.StartFire();
+				autoFireLeft.OnStartFire();	
+				autoFireRight.OnStartFire();
+				paodanLau.StartFire();
+				touchFlag = false;
+
+				tempVector = GuiCamera.ScreenToWorldPoint(new Vector3(rotateJoystick.guiCenter.x, rotateJoystick.guiCenter.y,rightTr.position.z));
+
+				rightTr.position = tempVector;
+			}
+			
+			if(rotateJoystick.isTouched == false && touchFlag == false)
+			{
+				animationCon.StopFire();
+				autoFireLeft.OnStopFire();	
+				autoFireRight.OnStopFire();
+				paodanLau.StopFire();
+				
+				touchFlag = true;
+				int tempInt = 100;
+				Vector3 tempVector = rightTr.position;
+				tempVector.y = tempInt;
+				rightTr.position = tempVector;
+			}
+		}
+	}
+		
+	public virtual void DisableButton()
+	{
+		moveJoystick.ResetJoystick();
+		rotateJoystick.ResetJoystick();
+		moveJoystick.Disable();
+		rotateJoystick.Disable();
+	}
+	
+	public virtual void OnableButton()
+	{
+		moveJoystick.Onable();
+		rotateJoystick.Onable();
+	}
+	
+	public virtual void SetPlayerSpeed(float speedSeted)
+	{
+		speed = speedSeted;
+	}
+	
+	public virtual void closestEnemy(Vector2 closestDis, bool isEnemyDetected)
+	{
+		isEnemyIn = isEnemyDetected; 
+		// The offset is negated and flattened exactly as in CameraRelativeControl.closestEnemy.
+		closestDistanceEnemy = new Vector3(-closestDis.x,0,-closestDis.y);
+	}
+
+    public virtual void Main(){}
+}

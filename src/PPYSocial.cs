@@ -1,0 +1,16 @@
+using UnityEngine;
+
+using Boo.Lang;
+
+
+/// <summary>
+/// Empty placeholder component with no behaviour.
+/// </summary>
+public class PPYSocial:MonoBehaviour{
+	
+	public PPYSocial()
+	{	
+		
+	}
+	
+}
