@@ -1,0 +1,163 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+/// <summary>
+/// The host's part of the engine: builds the scenes, runs frames at a fixed step and plays the
+/// commands a person types, one a line.
+/// </summary>
+public static class Game
+{
+    static int loads;
+
+    public static void Boot(string savePath, int? seed = null, bool pads = false, bool tap = false)
+    {
+        Host.Reset();
+        Host.SceneLoaded = name => { loads++; Host.Output("loaded scene " + name); };
+        Host.SetScreen(960, 640);
+        Host.SetPrefsFile(savePath);
+        if (seed.HasValue) UnityEngine.Random.seed = seed.Value;
+        Scenes.Register(pads, tap);
+        Host.LoadScene("menu");
+    }
+
+    /// <summary>Plays one command; false once the game should end.</summary>
+    public static bool Command(string line)
+    {
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#")) return true;
+        switch (words[0])
+        {
+            case "send":
+                Target(words[1]).SendMessage(words[2], words.Length > 3 ? Value(words[3]) : null);
+                Settle();
+                break;
+            case "tap":
+                Tap(Target(words[1]));
+                Settle();
+                break;
+            case "touch":
+                var phase = Enum.Parse<TouchPhase>(words[2], true);
+                Host.QueueTouch(int.Parse(words[1]), phase, Number(words[3]), Number(words[4]));
+                break;
+            case "key":
+                Host.QueueKey(Enum.Parse<KeyCode>(words[1], true));
+                break;
+            case "wait":
+                Host.Run(Number(words[1]));
+                break;
+            case "show":
+                Host.Output(Show());
+                break;
+            case "quit":
+                return false;
+            default:
+                Host.Output("unknown command: " + words[0]);
+                break;
+        }
+        return !Host.QuitRequested;
+    }
+
+    /// <summary>Runs the frame that takes a tap in; when it loads a scene, one more so that scene has started.</summary>
+    static void Settle()
+    {
+        int before = loads;
+        Host.Frame();
+        if (loads != before) Host.Frame();
+    }
+
+    static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
+
+    static object Value(string word) =>
+        int.TryParse(word, out var i) ? i : float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : (object)word;
+
+    static GameObject Target(string name) =>
+        GameObject.Find(name) ?? throw new ArgumentException("no active object " + name);
+
+    /// <summary>A finger on an EZGUI control: a toggle steps on, a radio button is chosen, a list item is selected.</summary>
+    static void Tap(GameObject target)
+    {
+        var toggle = target.GetComponent<UIStateToggleBtn>();
+        var radio = target.GetComponent<UIRadioBtn>();
+        var item = target.GetComponent<UIListItem>();
+        if (toggle) toggle.ToggleState();
+        else if (radio) radio.Value = true;
+        else if (item && item.controlState != UIButton.CONTROL_STATE.DISABLED)
+        {
+            var list = item.transform.parent.GetComponent<UIScrollList>();
+            list.SetSelectedItem(Array.IndexOf(list.sceneItems, target));
+        }
+    }
+
+    static T Find<T>(System.Collections.Generic.List<GameObject> shown) where T : Component =>
+        shown.Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+
+    static string Path(Transform t) => (t.parent == null ? "" : Path(t.parent)) + "/" + t.name;
+
+    /// <summary>What the screen shows: texts, toggles, radio buttons, and where the panels stand.</summary>
+    public static string Show()
+    {
+        var text = new StringBuilder("scene " + Application.loadedLevelName + "\n");
+        var shown = Host.SceneObjects().Where(g => g.activeInHierarchy).ToList();
+        foreach (var s in shown.Select(g => g.GetComponent<SpriteText>()).Where(s => s && s.Text != ""))
+            text.AppendLine($"text {Path(s.transform)} \"{s.Text}\"");
+        foreach (var t in shown.Select(g => g.GetComponent<UIStateToggleBtn>()).Where(t => t))
+            text.AppendLine($"toggle {Path(t.transform)} {t.StateName}" + (t.Text != "" ? $" \"{t.Text}\"" : ""));
+        foreach (var r in shown.Select(g => g.GetComponent<UIRadioBtn>()).Where(r => r))
+            text.AppendLine($"radio {Path(r.transform)} {(r.Value ? "on" : "off")}");
+        foreach (var i in shown.Select(g => g.GetComponent<UIListItem>()).Where(i => i && i.controlState == UIButton.CONTROL_STATE.DISABLED))
+            text.AppendLine($"item {Path(i.transform)} disabled");
+        var screen = (MonoBehaviour)Find<MenuControl>(shown) ?? (MonoBehaviour)Find<MapSelect>(shown) ?? Find<EZGUIControler>(shown);
+        if (screen)
+            foreach (var f in screen.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                var go = f.GetValue(screen) is Transform tr ? tr.gameObject : f.GetValue(screen) as GameObject;
+                if (go != null)
+                    text.AppendLine($"{f.Name} at {go.transform.position}{(go.activeInHierarchy ? "" : " hidden")}");
+            }
+        var player = Find<PlayerCollision>(shown);
+        if (player)
+            text.AppendLine($"player at {player.transform.position} life {player.playerLife} score {player.score}; enemies {shown.Count(g => g.tag == "enemys" && g.name != "Towers")}");
+        return text.ToString().TrimEnd();
+    }
+}
+
+static class Program
+{
+    static int Main(string[] args)
+    {
+        string save = "save.txt";
+        int? seed = null;
+        bool pads = false, tap = false;
+        for (int i = 0; i < args.Length; i++)
+            switch (args[i])
+            {
+                case "--save": save = args[++i]; break;
+                case "--seed": seed = int.Parse(args[++i]); break;
+                case "--pads": pads = true; break;
+                case "--tap": tap = true; break;
+                default:
+                    Console.Error.WriteLine("usage: start [--save FILE] [--seed N] [--pads] [--tap] < commands");
+                    return 2;
+            }
+        Game.Boot(save, seed, pads, tap);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            try
+            {
+                if (!Game.Command(line)) break;
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("bad command: " + line + " (" + e.Message + ")");
+            }
+        }
+        if (Host.QuitRequested) Console.WriteLine("Application.Quit");
+        return 0;
+    }
+}
