@@ -1,0 +1,182 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests : GameTest
+{
+    static PlayerCollision Player => Find<PlayerCollision>();
+
+    /// <summary>Holds the right stick pointed at a world point; fingers are 1 (right) and 0 (left).</summary>
+    static string[] Aim(Vector3 at)
+    {
+        var d = (at - Player.transform.position);
+        var dir = new Vector2(d.x, d.z).normalized * 90;
+        return new[] { "touch 1 began 720 320", "wait 0.04", $"touch 1 moved {720 + dir.x} {320 + dir.y}", "wait 0.04" };
+    }
+
+    static GameObject NearestEnemy() => Host.SceneObjects().Where(g => g.activeInHierarchy && g.tag == "enemys" && g.name != "Towers")
+        .OrderBy(g => (g.transform.position - Player.transform.position).sqrMagnitude).FirstOrDefault();
+
+    [Fact]
+    public void TouchesMoveAndFireAndShotEnemiesDieForScore()
+    {
+        Launch();
+        Do("send MenuControl ClickCircle", "send MapSelect TapMap1", "send MapSelect TapRank1");
+        Do("touch 0 began 200 300", "wait 0.04", "touch 0 moved 200 390", "wait 0.5", "touch 0 ended 200 390", "wait 0.04");
+        Assert.True(Player.transform.position.z > 1.5f);
+
+        Wait(() => NearestEnemy() != null && (NearestEnemy().transform.position - Player.transform.position).magnitude < 4, 20);
+        var enemy = NearestEnemy();
+        Do(Aim(enemy.transform.position));
+        var bullet = Host.SceneObjects().First(g => g.activeInHierarchy && g.name == "bullet0(Clone)");
+        Assert.True(Spawner.spawner.activeCachedObjects.ContainsKey(bullet));
+        Wait(() => !enemy, 5);
+        Do("wait 0.5");
+        Assert.True(Player.score > 0);
+        Assert.Equal(3, Player.playerLife);
+        Assert.Equal(Player.score.ToString(), Text("/PanelController/EZguiController/scoreNumber"));
+    }
+
+    static void Drop(int bag) =>
+        Object.Instantiate(Find<ItemPawner>().itemBag[bag], Player.transform.position + new Vector3(0, 0.5f, 0), Quaternion.identity);
+
+    static bool Active(string name) => Host.SceneObjects().Any(g => g.activeInHierarchy && g.name == name);
+
+    [Fact]
+    public void BagsChangeWeaponTurnOnTheCannonAndTankAndHeal()
+    {
+        Launch();
+        Do("send MenuControl ClickCircle", "send MapSelect TapRank1");
+        Drop(1);
+        Do("wait 0.3");
+        Assert.All(Find<Control>().GetComponentsInChildren(typeof(AutoFire)), gun => Assert.Equal(6, ((AutoFire)gun).frequency));
+        Do(Aim(new Vector3(0, 0, 5)));
+        Assert.True(Active("bullet2(Clone)"));
+        Do("touch 1 ended 720 400", "wait 0.5");
+
+        Drop(5);
+        Do("wait 0.3");
+        Assert.StartsWith("pao", GameObject.Find("/Player/chicken").GetComponent<Animation>().playing);
+        Wait(() => NearestEnemy() != null && (NearestEnemy().transform.position - Player.transform.position).magnitude < 5, 20);
+        var enemy = NearestEnemy().GetComponent<enemyController>();
+        Do(Aim(enemy.transform.position));
+        Assert.True(Active("paodan(Clone)0") && Active("paodan(Clone)1"));
+        Assert.False(Active("bullet2(Clone)"));
+        Wait(() => Active("explosion(Clone)"), 2);
+        Wait(() => !enemy || enemy.enemyLife < 10, 2);
+        Do("touch 1 ended 720 400", "wait 0.1");
+
+        Player.harmFromEnemy();
+        Assert.Equal(2, Player.playerLife);
+        Drop(7);
+        Do("wait 0.3");
+        Assert.Equal(3, Player.playerLife);
+
+        Drop(6);
+        Do("wait 0.3");
+        Assert.NotNull(GameObject.Find("/Player/tank"));
+        Assert.Null(GameObject.Find("/Player/chicken"));
+        Do("wait 14.5");
+        Assert.Null(GameObject.Find("/Player/tank"));
+        Assert.NotNull(GameObject.Find("/Player/chicken"));
+    }
+
+    static bool Shown(string name) => GameObject.Find("/PanelController/EZguiController/panel/" + name) != null;
+
+    [Fact]
+    public void ReachingTheTargetShowsTheWinBoardAndSavesTheRank()
+    {
+        Launch();
+        Do("send MenuControl ClickCircle", "send MapSelect TapMap1", "send MapSelect TapRank1");
+        Wait(() => { Player.score = Player.totalScore = System.Math.Max(46, Player.totalScore); return Player.isToTarget; }, 2);
+        Do("wait 3");
+        Assert.True(Shown("winBoard") && Shown("Zshengli") && Shown("nextIcon"));
+        Assert.Equal("3", GameObject.Find("/PanelController/EZguiController/panel/winBoard/thisStar").GetComponent<UIStateToggleBtn>().StateName);
+        Assert.Equal(" 65", Text("/PanelController/EZguiController/panel/winBoard/thisGold"));
+        Assert.Equal(65, MenuControl.playerTotalGold);
+        Assert.Equal(1555555503, MenuControl.rankLevel1);
+        Assert.Equal("1555555503", Stored("cjyi"));
+        Assert.Equal("2", Stored("zdg"));
+        Assert.Equal(0, Time.timeScale);
+        Do("send EZguiController Next");
+        Assert.Equal(2, MapSelect.currentRank);
+        Assert.Equal("level1", Application.loadedLevelName);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void WhenLivesRunOutTheDeadScreenShows()
+    {
+        Launch();
+        Do("send MenuControl ClickCircle", "send MapSelect TapRank1");
+        Wait(() => Player.playerLife == 0, 90);
+        Do("wait 2.5");
+        Assert.True(Shown("Zshibai") && Shown("shopIcon"));
+        Assert.False(Shown("winBoard") || Shown("fuhuoIcon"));
+
+        Saved(("cjs", "2"));
+        Launch();
+        Do("send MenuControl ClickSurvival", "send MapSelect StartSurvival");
+        Wait(() => Player.playerLife == 0, 90);
+        Do("wait 2.5");
+        Assert.True(Shown("winBoard") && Shown("Zdefen") && Shown("fuhuoIcon"));
+        int score = int.Parse(Text("/PanelController/EZguiController/panel/winBoard/thisScore")), wave = Find<EZGUIControler>().thisWave;
+        Assert.True(score > 0 && wave > 0);
+        int gold = Mathf.FloorToInt(score * 1.2f) + wave * 12;
+        Assert.Equal(" " + gold, Text("/PanelController/EZguiController/panel/winBoard/thisGold"));
+        Assert.Equal(score.ToString(), Stored("zgyi"));
+        Assert.Equal(wave.ToString(), Stored("zhyi"));
+        Assert.Equal(gold.ToString(), Stored("zjb"));
+        Do("send EZguiController ClickFuHuo");
+        Assert.Equal("map", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void EscapeAndThePauseButtonPauseAndContinueResumes()
+    {
+        Launch();
+        Do("send MenuControl ClickCircle", "send MapSelect TapRank1", "key escape", "wait 0.1");
+        Assert.True(Shown("Zzanting") && Shown("continueIcon"));
+        Assert.Equal(0, Time.timeScale);
+        Do("touch 0 began 200 300", "wait 0.04", "touch 0 moved 200 390", "wait 0.5");
+        Assert.Equal(Vector3.zero, Player.transform.position);
+        Do("send EZguiController Continue");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(-20, Find<EZGUIControler>().panelTr.position.x);
+        Do("send EZguiController PauseGame");
+        Assert.Equal(0, Time.timeScale);
+        Do("send EZguiController Continue");
+
+        Launch(pads: true);
+        Do("send MenuControl ClickCircle", "send MapSelect TapRank1", "touch 5 began 900 610", "wait 1");
+        Assert.Equal(0, Time.timeScale);
+        Do("touch 5 began 480 173", "wait 0.1");
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void SurvivalAnnouncesWavesAndTowersRiseShootAndPay()
+    {
+        Launch();
+        Do("send MenuControl ClickSurvival", "send MapSelect StartSurvival");
+        var gui = Find<EZGUIControler>();
+        var tower = GameObject.Find("Towers");
+        Player.isNoDie = true;
+        Player.totalScore = 1000;
+        Wait(() => gui.isWaveActive, 15);
+        Do("wait 0.5");
+        Assert.True(gui.Wave.position.x > gui.tipOriginX);
+        Wait(() => tower.GetComponent<MeshRenderer>().enabled, 15);
+        Assert.True(gui.thisWave >= 7);
+        Wait(() => Active("TowerFireBall(Clone)"), 3);
+
+        Do("touch 0 began 200 300", "wait 0.04", "touch 0 moved 264 364");
+        Wait(() => (tower.transform.position - Player.transform.position).magnitude < 3, 10);
+        Do("touch 0 ended 264 364");
+        int before = Player.score;
+        Do(Aim(tower.transform.position));
+        Wait(() => !tower.GetComponent<MeshRenderer>().enabled, 10);
+        Do("wait 0.1");
+        Assert.True(Player.score >= before + 70);
+    }
+}

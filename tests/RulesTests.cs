@@ -1,0 +1,130 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class RulesTests : GameTest
+{
+    EZGUIControler StartLevel(string mode)
+    {
+        Launch();
+        Do("send MenuControl " + mode, mode == "ClickCircle" ? "send MapSelect TapRank1" : "send MapSelect StartSurvival");
+        return Find<EZGUIControler>();
+    }
+
+    [Fact]
+    public void RankDigitsAreReadAndChangedInPlace()
+    {
+        var gui = new GameObject("rules").AddComponent<EZGUIControler>();
+        Assert.Equal(0, gui.CallRankState(1555555550, 1));
+        Assert.Equal(5, gui.CallRankState(1555555550, 2));
+        Assert.Equal(2, gui.CallRankState(321, 2));
+        Assert.Equal(331, gui.ChangeRankState(321, 2, 3));
+        Assert.Equal(1555555553, gui.ChangeRankState(1555555550, 1, 3));
+        Assert.Equal(1555555503, gui.ChangeRankState(1555555553, 2, 0));
+    }
+
+    [Fact]
+    public void StarsAndGoldFollowLivesLostAndTime()
+    {
+        var gui = StartLevel("ClickCircle");
+        var player = Find<PlayerCollision>();
+        var star = gui.thisStar;
+        gui.CaculateGoldHonor();
+        Assert.Equal(("3", 65), (star.StateName, MenuControl.playerTotalGold));
+        player.playerLife = 2;
+        gui.CaculateGoldHonor();
+        Assert.Equal(("2", 65 + 55), (star.StateName, MenuControl.playerTotalGold));
+        Time.timeSinceLevelLoad = 86;
+        gui.CaculateGoldHonor();
+        Assert.Equal(("1", 65 + 55 + 50), (star.StateName, MenuControl.playerTotalGold));
+        Time.timeSinceLevelLoad = 1;
+        player.playerLife = 0;
+        gui.CaculateGoldHonor();
+        Assert.Equal("1", star.StateName);
+    }
+
+    [Theory]
+    [InlineData(1, false, 120 + 60)]
+    [InlineData(2, true, 120 + 65)]
+    [InlineData(3, false, 140 + 60)]
+    [InlineData(0, true, 120 + 65)]
+    public void SurvivalGoldDependsOnMapAndAutoAim(int map, bool autoAim, int gold)
+    {
+        var gui = StartLevel("ClickSurvival");
+        MapSelect.mapID = map;
+        MapSelect.isAutoAim = autoAim;
+        Find<PlayerCollision>().score = 100;
+        gui.thisWave = 5;
+        gui.StartCoroutine(gui.showDead());
+        Do("wait 2.1");
+        Assert.Equal(" " + gold, gui.thisGold.Text);
+        Assert.Equal(gold, MenuControl.playerTotalGold);
+    }
+
+    [Fact]
+    public void EachRoundUsesAmmoAndFallsBackToTheBasicBullet()
+    {
+        var gui = StartLevel("ClickCircle");
+        MenuControl.currentBBID = 1;
+        MenuControl.currentBRNum = 2;
+        gui.FreshBasicBullet();
+        Assert.Equal((1, 1), (MenuControl.currentBBID, MenuControl.currentBRNum));
+        Assert.Equal("1", Stored("hlzd"));
+        gui.FreshBasicBullet();
+        Assert.Equal((0, 0), (MenuControl.currentBBID, MenuControl.currentBRNum));
+        Assert.Equal("0", Stored("jbzd"));
+        MenuControl.currentBBID = 4;
+        MenuControl.currentGreenNum = 1;
+        gui.FreshBasicBullet();
+        Assert.Equal((0, 0), (MenuControl.currentBBID, MenuControl.currentGreenNum));
+    }
+
+    [Fact]
+    public void LifePricesAndGoldTextFollowTheirTables()
+    {
+        var map = new GameObject("rules").AddComponent<MapSelect>();
+        int[] prices = { 300, 900, 2500, 8000, 24000, 16777216, 300 };
+        for (int lives = 3; lives <= 9; lives++)
+        {
+            MenuControl.MaxLifeNum = lives;
+            Assert.Equal(prices[lives - 3], map.BloodPrice());
+        }
+        Assert.Equal("999", map.switchGold(999));
+        Assert.Equal("1,005", map.switchGold(1005));
+        Assert.Equal("12,345", map.switchGold(12345));
+    }
+
+    [Fact]
+    public void NoEnemyKindButBlueComesTwiceInARow()
+    {
+        StartLevel("ClickSurvival");
+        var pawner = Find<enemyPawner>();
+        var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+        typeof(enemyPawner).GetField("pro", flags).SetValue(pawner, new float[] { 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.1f, 0.2f });
+        var current = typeof(enemyPawner).GetField("currentEnemyID", flags);
+        int last = -1, others = 0;
+        for (int i = 0; i < 400; i++)
+        {
+            pawner.ChangeEnemyKind();
+            int kind = (int)current.GetValue(pawner);
+            Assert.True(kind == 0 || kind != last);
+            if (kind != 0) others++;
+            last = kind;
+        }
+        Assert.True(others > 100);
+    }
+
+    [Fact]
+    public void SavedValuesRoundTripAndAnythingElseIsNotAvailable()
+    {
+        var text = code.Encrypt("1555555503");
+        Assert.DoesNotContain("1555555503", text);
+        Assert.Equal("1555555503", code.Decrypt(text));
+        Assert.Equal("N/A", code.Decrypt(""));
+        Assert.Equal("N/A", code.Decrypt("1555555503"));
+        var bytes = Convert.FromBase64String(text);
+        bytes[bytes.Length - 1] ^= 1;
+        Assert.Equal("N/A", code.Decrypt(Convert.ToBase64String(bytes)));
+    }
+}
