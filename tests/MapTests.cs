@@ -39,7 +39,10 @@ public class MapTests : GameTest
         Do("send MenuControl ClickCircle", "send MapSelect TapMap2", "send MapSelect YesUnlock");
         Assert.Equal(100, X("dialogDown"));
         Assert.Equal(1, MenuControl.currentMaxLevel);
-        Do("tap /shop/shopList/item1", "send MapSelect YesBUY");
+        Do("tap /shop/shopList/item1", "send MapSelect ShowDialog");
+        Assert.Equal(0, X("dialogCanBuy"));
+        Do("send MapSelect YesBUY");
+        Assert.Equal(100, X("dialogCanBuy"));
         Assert.Equal(0, MenuControl.currentBRNum);
 
         BillingService.Paid = true;

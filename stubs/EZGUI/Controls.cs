@@ -5,10 +5,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 
-public interface IUIObject
-{
-    GameObject gameObject { get; }
-}
+public interface IUIObject { }
 
 public delegate void EZValueChangedDelegate(IUIObject obj);
 

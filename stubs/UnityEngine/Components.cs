@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Once = 1, Loop = 2, ClampForever = 8 }
 
     public class Texture : Object { }
     public class GUISkin : Object { }
@@ -21,19 +21,9 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material sharedMaterial = new Material();
-        bool ownMaterial;
-        // Like the engine, reading material gives this renderer a copy of its own.
-        public Material material
-        {
-            get
-            {
-                if (!ownMaterial) { sharedMaterial = new Material { color = sharedMaterial.color, mainTexture = sharedMaterial.mainTexture }; ownMaterial = true; }
-                return sharedMaterial;
-            }
-            set { sharedMaterial = value; ownMaterial = true; }
-        }
-        internal override void OnCloned() { ownMaterial = false; }
+        public Material material = new Material();
+        // Each copy gets a material of its own, as the engine's renderers do.
+        internal override void OnCloned() { material = new Material { color = material.color, mainTexture = material.mainTexture }; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -55,13 +45,12 @@ namespace UnityEngine
     {
         List<AnimationState> states = new List<AnimationState>();
         public WrapMode wrapMode;
-        /// <summary>The clip CrossFade or Play chose last; null once stopped.</summary>
+        /// <summary>The clip CrossFade chose last; null once stopped.</summary>
         public string playing;
 
         public AnimationState this[string clipName] => states.FirstOrDefault(s => s.name == clipName);
         public void AddClip(AnimationClip clip, string newName) { if (this[newName] == null) states.Add(new AnimationState { name = newName, wrapMode = wrapMode }); }
         public void CrossFade(string clipName) { if (this[clipName] != null) playing = clipName; }
-        public void Play(string clipName) => CrossFade(clipName);
         public void Stop() { playing = null; }
         internal override void OnCloned()
         {
@@ -87,7 +76,6 @@ namespace UnityEngine
     public class GUITexture : Behaviour
     {
         public Rect pixelInset;
-        public Texture texture;
         public bool HitTest(Vector3 screenPosition) => enabled && pixelInset.Contains(screenPosition);
     }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
         public static Action<string> Output = Console.WriteLine;
         /// <summary>Called with each scene's name once it is built.</summary>
         public static Action<string> SceneLoaded = _ => { };
-        public static int ErrorCount;
 
         internal static string pendingLevel;
         internal static bool quitRequested;
@@ -116,7 +115,7 @@ namespace UnityEngine
         {
             roots.Clear(); pendingDestroys.Clear(); queuedTouches.Clear(); queuedKeys.Clear(); scenes.Clear();
             Physics.Reset();
-            pendingLevel = null; quitRequested = false; ErrorCount = 0;
+            pendingLevel = null; quitRequested = false;
             Time.time = Time.timeSinceLevelLoad = Time.realtimeSinceStartup = Time.deltaTime = 0;
             Time.frameCount = 0; Time.timeScale = 1;
             Application.loadedLevelName = "";
@@ -249,11 +248,7 @@ namespace UnityEngine
             c.resumeTime = c.routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
         }
 
-        static void Error(Exception e)
-        {
-            ErrorCount++;
-            Output("Exception: " + e);
-        }
+        static void Error(Exception e) => Output("Exception: " + e);
 
         /// <summary>Instantiate: copies the hierarchy with its components and serialized fields.</summary>
         internal static Object Clone(Object original, Vector3 position, Quaternion rotation)

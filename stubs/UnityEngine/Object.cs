@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 13 }
+    public enum HideFlags { HideAndDontSave = 13 }
     public enum Space { World, Self }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -59,7 +59,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -69,7 +68,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public bool active { get => activeInHierarchy; set => SetActive(value); }
 
@@ -137,7 +135,6 @@ namespace UnityEngine
         public string tag { get => owner.tag; set => owner.tag = value; }
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public T GetComponent<T>() where T : Component => owner.GetComponent<T>();
-        public Component GetComponentInChildren(Type type) => owner.GetComponentInChildren(type);
         public Component[] GetComponentsInChildren(Type type) => owner.GetComponentsInChildren(type);
         public AudioSource audio => owner.audio;
         public Rigidbody rigidbody => owner.rigidbody;
@@ -145,7 +142,6 @@ namespace UnityEngine
         public Camera camera => owner.camera;
         public GUIText guiText => owner.guiText;
         public Renderer renderer => owner.renderer;
-        public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
 
         /// <summary>Called on a copy made by Instantiate once its fields are copied.</summary>
         internal virtual void OnCloned() { }
@@ -223,9 +219,6 @@ namespace UnityEngine
         }
 
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-        public Transform Find(string childName) => children.FirstOrDefault(c => c.name == childName);
 
         public Vector3 position
         {
@@ -243,14 +236,12 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.World ? translation : rotation * translation;
         }
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
 
         internal IEnumerable<Transform> SelfAndDescendants()
         {

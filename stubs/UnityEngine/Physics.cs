@@ -43,7 +43,7 @@ namespace UnityEngine
             velocity = Time.deltaTime > 0 ? (to - from) / Time.deltaTime : Vector3.zero;
             foreach (var other in Physics.LiveColliders().Where(c => c.transform.root != transform.root && Touches(c)).ToList())
             {
-                var hit = new ControllerColliderHit { controller = this, collider = other, point = other.Center, normal = (to - other.Center).normalized };
+                var hit = new ControllerColliderHit { collider = other };
                 foreach (var b in gameObject.components.OfType<MonoBehaviour>().ToList())
                     if (!destroyed && !other.destroyed) Host.Call(b, "OnControllerColliderHit", hit);
             }
@@ -70,7 +70,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
     }
 
     public struct ContactPoint
@@ -82,18 +81,13 @@ namespace UnityEngine
     {
         public Collider collider;
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.rigidbody;
         public ContactPoint[] contacts;
     }
 
     public class ControllerColliderHit
     {
-        public CharacterController controller;
         public Collider collider;
-        public Vector3 point, normal;
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public static class Physics
@@ -102,11 +96,10 @@ namespace UnityEngine
         static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        public static void IgnoreCollision(Collider a, Collider b) => IgnoreCollision(a, b, true);
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore)
+        public static void IgnoreCollision(Collider a, Collider b)
         {
-            if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
-            else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
+            ignored.Add((a, b));
+            ignored.Add((b, a));
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>
@@ -119,7 +112,6 @@ namespace UnityEngine
             if (ray.direction.y >= 0 || ray.origin.y < 0) return false;
             float t = -ray.origin.y / ray.direction.y;
             hit.point = ray.origin + ray.direction * t;
-            hit.distance = t;
             return true;
         }
 

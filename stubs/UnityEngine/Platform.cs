@@ -8,7 +8,7 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public struct Touch
     {
@@ -83,7 +83,6 @@ namespace UnityEngine
         public static int seed { set => generator = new System.Random(value); }
         public static float value => (float)generator.NextDouble();
         public static float Range(float min, float max) => min + (max - min) * value;
-        public static int Range(int min, int max) => max > min ? generator.Next(min, max) : min;
     }
 
     public static class Debug
