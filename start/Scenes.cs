@@ -74,10 +74,9 @@ static class Scenes
         map.GreenNumIcon = Radio("green");
         map.SandanNumIcon = Radio("sandan");
         map.suitIcon = Toggle("suit", shopPanel, "on", "off").gameObject;
-        foreach (var name in new[] { "dialog", "dialogCanBuy", "dialogDown" }) Obj(name, x: 100);
-        map.dialogTr = GameObject.Find("dialog").transform;
-        map.dialogCanBuy = GameObject.Find("dialogCanBuy").transform;
-        map.dialogDownTr = GameObject.Find("dialogDown").transform;
+        map.dialogTr = Obj("dialog", x: 100).transform;
+        map.dialogCanBuy = Obj("dialogCanBuy", x: 100).transform;
+        map.dialogDownTr = Obj("dialogDown", x: 100).transform;
         map.dialogNoMoneyTr = Obj("dialogNoMoney", z: 1).transform;
 
         var shop = Add<ShopControl>(Obj("ShopControl"));
@@ -208,11 +207,11 @@ static class Scenes
         ez.heartObject = Enumerable.Range(0, 8).Select(i => Add<MeshRenderer>(Obj("heart" + i, ezObject.transform)).gameObject).ToArray();
         ez.heart = ez.heartObject.Select(h => h.GetComponent<MeshRenderer>()).ToArray();
         ez.newHighScore = Obj("newHighScore", ezObject.transform, active: false).transform;
-        foreach (var name in new[] { "finalWave", "hugeWave", "Wave", "Clear" }) Obj(name, ezObject.transform, ez.tipOriginX);
-        ez.finalWave = GameObject.Find("finalWave").transform;
-        ez.hugeWave = GameObject.Find("hugeWave").transform;
-        ez.Wave = GameObject.Find("Wave").transform;
-        ez.Clear = GameObject.Find("Clear").transform;
+        Transform Banner(string name) => Obj(name, ezObject.transform, ez.tipOriginX).transform;
+        ez.finalWave = Banner("finalWave");
+        ez.hugeWave = Banner("hugeWave");
+        ez.Wave = Banner("Wave");
+        ez.Clear = Banner("Clear");
         ez.dialogDownTr = Obj("dialogDown", ezObject.transform, 100).transform;
         ez.dialogFuhuo = Obj("dialogFuhuo", ezObject.transform, 100).transform;
         Fill(ez);
@@ -231,8 +230,9 @@ static class Scenes
         collision.tankRender = tankRender;
         collision.winSound = Clip("win", 2);
         Fill(collision);
-        Add<AnimationController>(player).animationTarget = animation;
-        Fill(player.GetComponent<AnimationController>());
+        var animationController = Add<AnimationController>(player);
+        animationController.animationTarget = animation;
+        Fill(animationController);
         Add<AnimationSpeed>(player).animationTarget = animation;
         Add<AudioSource>(player).clip = Clip("music", 60);
 
