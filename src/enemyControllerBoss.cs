@@ -4,7 +4,7 @@ using UnityEngine;
 public class enemyControllerBoss : enemyController {
 	public enemyControllerBoss () {
 		enemyLife = 100;
-		dieScore = 20;
-		bluePlace = 0;
+		dieScore = 7;
+		bluePlace = 7;
 	}
 }

@@ -229,6 +229,9 @@ static class Scenes
         collision.chickenRender = chickenRender;
         collision.tankRender = tankRender;
         collision.winSound = Clip("win", 2);
+        // The spawners charge each enemy's score here as it comes, and the adventure target is
+        // score == totalScore, every spawned enemy scored: so it starts at nothing charged.
+        collision.totalScore = 0;
         Fill(collision);
         var animationController = Add<AnimationController>(player);
         animationController.animationTarget = animation;
@@ -261,19 +264,21 @@ static class Scenes
             Fill(script);
             return e.transform;
         }
+        // In the order the spawners' tables and score charges name them: blue, green, yellow at 3,
+        // the red at 8.
         var kinds = new[]
         {
             Enemy<enemyController>("blueEnemy(0)", e => { }),
             Enemy<enemyControllerGreen>("purpleEnemy", e => e.enemyLife = 20),
-            Enemy<enemyControllerYellow>("yellowEnemy", e => { e.enemyLife = 10; e.bombReady = 1.5f; e.destroyTime = 0.5f; e.bombHitRidus = 2; e.radius = 0.6f; }),
-            Enemy<enemyControllerRed>("redEnemy", e => { e.separateDis = 4; e.fireRate = 1; e.fireBall = Shot("fireBall", 5, 1.5f, 0.5f); }),
-            Enemy<enemyControllerSnow>("snowEnemy", e => { e.separateDis = 4; e.fireRate = 1; e.fireBall = Shot("snowBall", 5, 1.5f, 0.5f); }),
             Enemy<enemyControllerLeibo>("leiboEnemy", e => { e.separateDis = 5; e.fireAnimationSpeed = 1; e.leiBall = Shot("leiBall", 0, 1, 1); }),
+            Enemy<enemyControllerYellow>("yellowEnemy", e => { e.enemyLife = 10; e.bombReady = 1.5f; e.destroyTime = 0.5f; e.bombHitRidus = 2; e.radius = 0.6f; }),
             Enemy<enemyControllerLu>("luEnemy", e => { e.enemyLife = 10; e.enemySpeed = 1.2f; e.rushDistance = 4; e.destroyTime = 0.5f; e.radius = 0.6f; }),
+            Enemy<enemyControllerSnow>("snowEnemy", e => { e.separateDis = 4; e.fireRate = 1; e.fireBall = Shot("snowBall", 5, 1.5f, 0.5f); }),
             Enemy<enemyControllerClown>("clownEnemy", e => { e.enemyLife = 30; e.runTime = 4; e.fireTime = 2; e.fireAnimationSpeed = 1; e.magicBall = Shot("magicBall", 4, 2, 0.5f); }),
             Enemy<enemyControllerBoss>("jianEnemy", e => { }),
+            Enemy<enemyControllerRed>("redEnemy", e => { e.separateDis = 4; e.fireRate = 1; e.fireBall = Shot("fireBall", 5, 1.5f, 0.5f); }),
         };
-        Add<SimpleBulletClown>(kinds[7].GetComponent<enemyControllerClown>().magicBall.gameObject);
+        Add<SimpleBulletClown>(kinds[6].GetComponent<enemyControllerClown>().magicBall.gameObject);
         var pawner = Obj("EnemyPawner");
         var points = new[] { (-9f, 9f), (9f, 9f), (-9f, -9f), (9f, -9f), (0f, 10f) }.Select((p, i) => Obj("pawnPoint" + i, pawner.transform, p.Item1, 0, p.Item2).transform).ToArray();
         if (mapID == 0)
