@@ -67,9 +67,7 @@ public class enemyController : MonoBehaviour {
 		// Leaving the 15-unit arena settles the enemy as if killed: the score the spawner charged
 		// and its place under maxBlueEnemy.
 		if(_transform.position.x > 15 || _transform.position.x < -15 || _transform.position.z > 15 || _transform.position.z < -15) {
-			enemyIsDie = true;
-			playerCol.addScore(dieScore);
-			playerCol.currentBlueNumber -= bluePlace;
+			EnemyDie();
 			Destroy(gameObject);
 			return;
 		}

@@ -1,6 +1,5 @@
 // Stand-in for the engine's platform services (UnityEngine): time, input, screen, application,
 // saved preferences, random numbers and the log. The host (Host.cs) drives and sets them.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
