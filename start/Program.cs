@@ -92,25 +92,22 @@ public static class Game
         }
     }
 
-    static T Find<T>(System.Collections.Generic.List<GameObject> shown) where T : Component =>
-        shown.Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
-
     static string Path(Transform t) => (t.parent == null ? "" : Path(t.parent)) + "/" + t.name;
 
     /// <summary>What the screen shows: texts, toggles, radio buttons, and where the panels stand.</summary>
     public static string Show()
     {
         var text = new StringBuilder("scene " + Application.loadedLevelName + "\n");
-        var shown = Host.SceneObjects().Where(g => g.activeInHierarchy).ToList();
-        foreach (var s in shown.Select(g => g.GetComponent<SpriteText>()).Where(s => s && s.Text != ""))
+        foreach (var s in Host.ActiveComponents<SpriteText>().Where(s => s.Text != ""))
             text.AppendLine($"text {Path(s.transform)} \"{s.Text}\"");
-        foreach (var t in shown.Select(g => g.GetComponent<UIStateToggleBtn>()).Where(t => t))
+        foreach (var t in Host.ActiveComponents<UIStateToggleBtn>())
             text.AppendLine($"toggle {Path(t.transform)} {t.StateName}" + (t.Text != "" ? $" \"{t.Text}\"" : ""));
-        foreach (var r in shown.Select(g => g.GetComponent<UIRadioBtn>()).Where(r => r))
+        foreach (var r in Host.ActiveComponents<UIRadioBtn>())
             text.AppendLine($"radio {Path(r.transform)} {(r.Value ? "on" : "off")}");
-        foreach (var i in shown.Select(g => g.GetComponent<UIListItem>()).Where(i => i && i.controlState == UIButton.CONTROL_STATE.DISABLED))
+        foreach (var i in Host.ActiveComponents<UIListItem>().Where(i => i.controlState == UIButton.CONTROL_STATE.DISABLED))
             text.AppendLine($"item {Path(i.transform)} disabled");
-        var screen = (MonoBehaviour)Find<MenuControl>(shown) ?? (MonoBehaviour)Find<MapSelect>(shown) ?? Find<EZGUIControler>(shown);
+        var screen = (MonoBehaviour)Host.ActiveComponents<MenuControl>().FirstOrDefault() ?? (MonoBehaviour)Host.ActiveComponents<MapSelect>().FirstOrDefault()
+            ?? Host.ActiveComponents<EZGUIControler>().FirstOrDefault();
         if (screen)
             foreach (var f in screen.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
@@ -118,9 +115,9 @@ public static class Game
                 if (go != null)
                     text.AppendLine($"{f.Name} at {go.transform.position}{(go.activeInHierarchy ? "" : " hidden")}");
             }
-        var player = Find<PlayerCollision>(shown);
+        var player = Host.ActiveComponents<PlayerCollision>().FirstOrDefault();
         if (player)
-            text.AppendLine($"player at {player.transform.position} life {player.playerLife} score {player.score}; enemies {shown.Count(g => g.tag == "enemys" && g.name != "Towers")}");
+            text.AppendLine($"player at {player.transform.position} life {player.playerLife} score {player.score}; enemies {Host.SceneObjects().Count(g => g.activeInHierarchy && g.tag == "enemys" && g.name != "Towers")}");
         return text.ToString().TrimEnd();
     }
 }

@@ -40,8 +40,7 @@ public abstract class GameTest : IDisposable
 
     protected string Stored(string key) => code.Decrypt(PlayerPrefs.GetString(key));
 
-    protected static T Find<T>() where T : Component =>
-        Host.SceneObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+    protected static T Find<T>() where T : Component => Host.ActiveComponents<T>().FirstOrDefault();
 
     protected static string Text(string path) => GameObject.Find(path).GetComponent<SpriteText>().Text;
 

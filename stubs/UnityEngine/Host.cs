@@ -48,6 +48,10 @@ namespace UnityEngine
         public static IEnumerable<GameObject> SceneObjects() =>
             roots.ToList().SelectMany(r => r.transform.SelfAndDescendants()).Select(t => t.gameObject);
 
+        /// <summary>The components of a type on the scene's active objects, destroyed ones left out.</summary>
+        public static IEnumerable<T> ActiveComponents<T>() where T : Component =>
+            SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).Where(c => !c.destroyed);
+
         /// <summary>Ends the current scene and builds the named one, then wakes its objects.</summary>
         public static void LoadScene(string name)
         {
@@ -86,7 +90,7 @@ namespace UnityEngine
             foreach (var b in live)
                 if (IsLive(b)) Call(b, "Update", null);
 
-            foreach (var b in SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
+            foreach (var b in ActiveComponents<MonoBehaviour>().ToList())
                 foreach (var c in b.coroutines.ToList())
                     if (!c.done && Time.frameCount >= c.resumeFrame && Time.time >= c.resumeTime && b.owner.activeInHierarchy && !b.destroyed) Step(c);
 
@@ -122,7 +126,7 @@ namespace UnityEngine
         }
 
         static IEnumerable<MonoBehaviour> LiveBehaviours() =>
-            SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled && b.awoken && !b.destroyed);
+            ActiveComponents<MonoBehaviour>().Where(b => b.enabled && b.awoken);
 
         static bool IsLive(MonoBehaviour b) => !b.destroyed && b.enabled && b.owner.activeInHierarchy && InScene(b.owner);
 
@@ -239,11 +243,10 @@ namespace UnityEngine
 
         internal static void Step(Coroutine c)
         {
-            try
-            {
-                if (!c.routine.MoveNext()) { c.done = true; c.owner.coroutines.Remove(c); return; }
-            }
-            catch (Exception e) { Error(e); c.done = true; c.owner.coroutines.Remove(c); return; }
+            bool more;
+            try { more = c.routine.MoveNext(); }
+            catch (Exception e) { Error(e); more = false; }
+            if (!more) { c.done = true; c.owner.coroutines.Remove(c); return; }
             c.resumeFrame = Time.frameCount + 1;
             c.resumeTime = c.routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
         }

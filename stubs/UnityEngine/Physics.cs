@@ -116,14 +116,14 @@ namespace UnityEngine
         }
 
         internal static IEnumerable<Collider> LiveColliders() =>
-            Host.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed);
+            Host.ActiveComponents<Collider>().Where(c => c.enabled);
 
         internal static void Reset() { ignored.Clear(); touching.Clear(); }
 
         internal static void Simulate()
         {
             float dt = Time.deltaTime;
-            foreach (var rb in Host.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).Where(r => !r.destroyed && !r.isKinematic).ToList())
+            foreach (var rb in Host.ActiveComponents<Rigidbody>().Where(r => !r.isKinematic).ToList())
             {
                 if (rb.useGravity) rb.velocity += gravity * dt;
                 var p = rb.transform.position + rb.velocity * dt;
