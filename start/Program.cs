@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -12,6 +13,23 @@ using UnityEngine;
 public static class Game
 {
     static int loads;
+
+    /// <summary>The scenes' EZGUI buttons: the methods each object's buttons call.</summary>
+    static readonly Dictionary<string, string[]> buttons = new Dictionary<string, string[]>
+    {
+        ["MenuControl"] = new[] { "ClickCircle", "ClickSurvival", "ClickShop", "ShowTu0", "ShowTu1", "ShowTu2", "BackTu", "DeleteData", "MoreGame", "QuitGame" },
+        ["MapSelect"] = new[] { "TapMap1", "TapMap2", "TapMap3", "TapMapNew", "TapRank1", "TapRank2", "TapRank3", "TapRank4", "TapRank5", "TapRank6", "TapRank7", "TapRank8", "TapRank9",
+            "StartSurvival", "BackMenu", "ShowDialog", "YesBUY", "NoBUY", "YesUnlock", "LaterUnlock", "ShopOut" },
+        ["EZguiController"] = new[] { "PauseGame", "Continue", "Retry", "Next", "MainMenu", "OpenShop", "ClickFuHuo", "YesUnlock", "LaterUnlock" },
+        ["MissileLauncher"] = new[] { "StartFire", "StopFire" },
+        ["shoot"] = new[] { "shootBullet" },
+    };
+
+    /// <summary>Buttons that stand on an object the scripts show and hide: the script's field that holds it.</summary>
+    static readonly Dictionary<string, string> shownBy = new Dictionary<string, string>
+    {
+        ["StartSurvival"] = "startButton", ["Next"] = "nextIcon", ["Continue"] = "continueIcon", ["OpenShop"] = "shopIcon", ["ClickFuHuo"] = "fuhuoIcon",
+    };
 
     public static void Boot(string savePath, int? seed = null, bool pads = false, bool tap = false)
     {
@@ -32,8 +50,16 @@ public static class Game
         switch (words[0])
         {
             case "send":
-                Target(words[1]).SendMessage(words[2], words.Length > 3 ? Value(words[3]) : null);
-                Settle();
+                var target = Target(words[1]);
+                if (!buttons.TryGetValue(target.name, out var methods) || !methods.Contains(words[2]))
+                    Host.Output("no button of " + target.name + " calls " + words[2]);
+                else if (shownBy.TryGetValue(words[2], out var field) && !Shown(target, field))
+                    Host.Output("the " + words[2] + " button is hidden");
+                else
+                {
+                    target.SendMessage(words[2]);
+                    Settle();
+                }
                 break;
             case "tap":
                 Tap(Target(words[1]));
@@ -42,6 +68,11 @@ public static class Game
             case "touch":
                 var phase = Enum.Parse<TouchPhase>(words[2], true);
                 Host.QueueTouch(int.Parse(words[1]), phase, Number(words[3]), Number(words[4]));
+                break;
+            case "app":
+                bool pause = words[1] == "pause" ? true : words[1] == "resume" ? false : throw new ArgumentException("app pause or app resume");
+                foreach (var b in Host.ActiveComponents<MonoBehaviour>().ToList())
+                    b.GetType().GetMethod("OnApplicationPause")?.Invoke(b, new object[] { pause });
                 break;
             case "key":
                 Host.QueueKey(Enum.Parse<KeyCode>(words[1], true));
@@ -71,8 +102,12 @@ public static class Game
 
     static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
-    static object Value(string word) =>
-        int.TryParse(word, out var i) ? i : float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : (object)word;
+    /// <summary>Whether the object that a script's field holds, and a button stands on, is shown.</summary>
+    static bool Shown(GameObject target, string field)
+    {
+        var script = target.GetComponent<MonoBehaviour>();
+        return ((GameObject)script.GetType().GetField(field).GetValue(script)).activeInHierarchy;
+    }
 
     static GameObject Target(string name) =>
         GameObject.Find(name) ?? throw new ArgumentException("no active object " + name);

@@ -143,9 +143,12 @@ public class LevelTests : GameTest
         Do("send EZguiController Continue");
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(-20, Find<EZGUIControler>().panelTr.position.x);
-        Do("send EZguiController PauseGame");
+        Do("app pause", "send EZguiController Next", "app resume");
         Assert.Equal(0, Time.timeScale);
+        Assert.True(Shown("Zzanting") && Shown("continueIcon"));
+        Assert.Equal(1, MapSelect.currentRank);
         Do("send EZguiController Continue");
+        Assert.Equal(1, Time.timeScale);
 
         Launch(pads: true);
         Do("send MenuControl ClickCircle", "send MapSelect TapRank1", "touch 5 began 900 610", "wait 1");

@@ -36,9 +36,13 @@ public class MapTests : GameTest
     public void PayingUnlocksOnlyWhenTheServiceSaysPaid()
     {
         Launch();
-        Do("send MenuControl ClickCircle", "send MapSelect TapMap2", "send MapSelect YesUnlock");
+        Do("send MenuControl ClickSurvival", "send MapSelect TapMap2", "send MapSelect StartSurvival", "send MapSelect YesUnlock",
+            "send Egame DoEgame 2", "send MapSelect paymentCallback 1", "send MapSelect AddGold 5000");
+        Assert.Equal("map", Application.loadedLevelName);
         Assert.Equal(100, X("dialogDown"));
         Assert.Equal(1, MenuControl.currentMaxLevel);
+        Assert.Equal(0, MenuControl.playerTotalGold);
+        Assert.Contains("no button of Egame calls DoEgame", log);
         Do("tap /shop/shopList/item1", "send MapSelect ShowDialog");
         Assert.Equal(0, X("dialogCanBuy"));
         Do("send MapSelect YesBUY");
@@ -55,6 +59,8 @@ public class MapTests : GameTest
         Assert.Equal(100000, MenuControl.currentBRNum);
         Assert.Equal("100000", Stored("hlzd"));
         Assert.Equal(1, MenuControl.currentBBID);
+        Do("send MapSelect ShopOut", "send MapSelect StartSurvival");
+        Assert.Equal("level2", Application.loadedLevelName);
     }
 
     [Fact]
