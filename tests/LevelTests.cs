@@ -83,23 +83,40 @@ public class LevelTests : GameTest
 
     static bool Shown(string name) => GameObject.Find("/PanelController/EZguiController/panel/" + name) != null;
 
+    /// <summary>A player who fires at the nearest enemy and steps back from it, until the condition holds.</summary>
+    void Play(System.Func<bool> until, float seconds)
+    {
+        Do("touch 0 began 200 300", "touch 1 began 720 320");
+        for (float t = 0; t < seconds && !until(); t += 0.1f)
+        {
+            if (NearestEnemy() is GameObject enemy)
+            {
+                var d = enemy.transform.position - Player.transform.position;
+                var aim = new Vector2(d.x, d.z).normalized * 90;
+                var step = d.magnitude < 4 ? aim * -1 : new Vector2(-Player.transform.position.x, -Player.transform.position.z) * 10;
+                Do($"touch 1 moved {720 + aim.x} {320 + aim.y}", $"touch 0 moved {200 + step.x} {300 + step.y}");
+            }
+            Do("wait 0.1");
+        }
+        Assert.True(until(), "timed out");
+    }
+
     [Fact]
     public void ReachingTheTargetShowsTheWinBoardAndSavesTheRank()
     {
+        Saved(("cjyi", "1555555503"), ("zdg", "2"));
         Launch();
-        Do("send MenuControl ClickCircle", "send MapSelect TapMap1", "send MapSelect TapRank1");
-        Wait(() => { Player.score = Player.totalScore = System.Math.Max(46, Player.totalScore); return Player.isToTarget; }, 2);
-        Do("wait 3");
+        Do("send MenuControl ClickCircle", "send MapSelect TapMap1", "send MapSelect TapRank2");
+        Play(() => Shown("winBoard"), 120);
         Assert.True(Shown("winBoard") && Shown("Zshengli") && Shown("nextIcon"));
         Assert.Equal("3", GameObject.Find("/PanelController/EZguiController/panel/winBoard/thisStar").GetComponent<UIStateToggleBtn>().StateName);
-        Assert.Equal(" 65", Text("/PanelController/EZguiController/panel/winBoard/thisGold"));
-        Assert.Equal(65, MenuControl.playerTotalGold);
-        Assert.Equal(1555555503, MenuControl.rankLevel1);
-        Assert.Equal("1555555503", Stored("cjyi"));
-        Assert.Equal("2", Stored("zdg"));
+        Assert.Equal(" 104", Text("/PanelController/EZguiController/panel/winBoard/thisGold"));
+        Assert.Equal(104, MenuControl.playerTotalGold);
+        Assert.Equal("1555555033", Stored("cjyi"));
+        Assert.Equal("3", Stored("zdg"));
         Assert.Equal(0, Time.timeScale);
         Do("send EZguiController Next");
-        Assert.Equal(2, MapSelect.currentRank);
+        Assert.Equal(3, MapSelect.currentRank);
         Assert.Equal("level1", Application.loadedLevelName);
         Assert.Equal(1, Time.timeScale);
     }
@@ -165,17 +182,21 @@ public class LevelTests : GameTest
         var gui = Find<EZGUIControler>();
         var tower = GameObject.Find("Towers");
         Player.isNoDie = true;
-        Player.totalScore = 1000;
-        Wait(() => gui.isWaveActive, 15);
+        Play(() => gui.isWaveActive, 30);
         Do("wait 0.5");
         Assert.True(gui.Wave.position.x > gui.tipOriginX);
-        Wait(() => tower.GetComponent<MeshRenderer>().enabled, 15);
-        Assert.True(gui.thisWave >= 7);
+        Play(() => tower.GetComponent<MeshRenderer>().enabled, 240);
+        Assert.Equal(7, gui.thisWave);
         Wait(() => Active("TowerFireBall(Clone)"), 3);
+        Do("touch 1 ended 720 320");
 
-        Do("touch 0 began 200 300", "wait 0.04", "touch 0 moved 264 364");
-        Wait(() => (tower.transform.position - Player.transform.position).magnitude < 3, 10);
-        Do("touch 0 ended 264 364");
+        Wait(() =>
+        {
+            var d = tower.transform.position - Player.transform.position;
+            Do($"touch 0 moved {200 + d.x * 10} {300 + d.z * 10}");
+            return d.magnitude < 3;
+        }, 10);
+        Do("touch 0 ended 200 300");
         int before = Player.score;
         Do(Aim(tower.transform.position));
         Wait(() => !tower.GetComponent<MeshRenderer>().enabled, 10);
