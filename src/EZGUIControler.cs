@@ -769,8 +769,8 @@ public class EZGUIControler : MonoBehaviour
 		
 		/// <summary>
 		/// This uses one charge of the equipped special ammo each round. When it runs out, ammo ID
-		/// 0 is selected. Only charges for ID 1 are saved here, while the selected ID is always
-		/// saved.
+		/// 0 is selected. Each ammo's remaining charges are saved under its own key, and the
+		/// selected ID is always saved.
 		/// </summary>
 		public virtual void  FreshBasicBullet ()
 		{
@@ -791,18 +791,22 @@ public class EZGUIControler : MonoBehaviour
 						case 2:
 								MenuControl.currentFireNum--;
 								if(MenuControl.currentFireNum <1)	MenuControl.currentBBID = 0;
+								PlayerPrefs.SetString("hyzd",ReCode.Encrypt(MenuControl.currentFireNum.ToString()));
 							 break;
 						case 3:
 								MenuControl.currentWaveNum--;
 								if(MenuControl.currentWaveNum <1)	MenuControl.currentBBID = 0;
+								PlayerPrefs.SetString("bgzd",ReCode.Encrypt(MenuControl.currentWaveNum.ToString()));
 							 break;
 						case 4:
 								MenuControl.currentGreenNum--;
 								if(MenuControl.currentGreenNum <1)	MenuControl.currentBBID = 0;
+								PlayerPrefs.SetString("lszd",ReCode.Encrypt(MenuControl.currentGreenNum.ToString()));
 							 break;
 						case 5:
 								MenuControl.currentSandanNum--;
 								if(MenuControl.currentSandanNum <1)	MenuControl.currentBBID = 0;
+								PlayerPrefs.SetString("sdzd",ReCode.Encrypt(MenuControl.currentSandanNum.ToString()));
 							 break;
 						default:
 							 break;	

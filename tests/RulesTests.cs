@@ -66,18 +66,15 @@ public class RulesTests : GameTest
     public void EachRoundUsesAmmoAndFallsBackToTheBasicBullet()
     {
         var gui = StartLevel("ClickCircle");
-        MenuControl.currentBBID = 1;
-        MenuControl.currentBRNum = 2;
-        gui.FreshBasicBullet();
-        Assert.Equal((1, 1), (MenuControl.currentBBID, MenuControl.currentBRNum));
-        Assert.Equal("1", Stored("hlzd"));
-        gui.FreshBasicBullet();
-        Assert.Equal((0, 0), (MenuControl.currentBBID, MenuControl.currentBRNum));
-        Assert.Equal("0", Stored("jbzd"));
         MenuControl.currentBBID = 4;
-        MenuControl.currentGreenNum = 1;
+        MenuControl.currentGreenNum = 2;
+        gui.FreshBasicBullet();
+        Assert.Equal((4, 1), (MenuControl.currentBBID, MenuControl.currentGreenNum));
+        Assert.Equal("1", Stored("lszd"));
         gui.FreshBasicBullet();
         Assert.Equal((0, 0), (MenuControl.currentBBID, MenuControl.currentGreenNum));
+        Assert.Equal("0", Stored("lszd"));
+        Assert.Equal("0", Stored("jbzd"));
     }
 
     [Fact]
