@@ -19,13 +19,16 @@ public abstract class GameTest : IDisposable
     protected readonly List<string> log = new List<string>();
     protected readonly SecurityCode code = new SecurityCode();
 
-    protected GameTest() { BillingService.Paid = false; }
+    protected GameTest()
+    {
+        BillingService.Paid = false;
+        Host.Output = log.Add;
+    }
 
     /// <summary>A fresh run of the program: statics as at launch, the menu loaded and started.</summary>
     protected void Launch(bool pads = false, bool tap = false)
     {
         foreach (var (field, value) in launch) field.SetValue(null, value);
-        Host.Output = log.Add;
         Game.Boot(save, 1, pads, tap);
         Host.Frame();
     }

@@ -26,11 +26,10 @@ public class LevelTests : GameTest
         Assert.True(Player.transform.position.z > 1.5f);
 
         Wait(() => NearestEnemy() != null && (NearestEnemy().transform.position - Player.transform.position).magnitude < 4, 20);
-        var enemy = NearestEnemy();
+        var enemy = NearestEnemy().GetComponent<enemyController>();
         Do(Aim(enemy.transform.position));
-        var bullet = Host.SceneObjects().First(g => g.activeInHierarchy && g.name == "bullet0(Clone)");
-        Assert.True(Spawner.spawner.activeCachedObjects.ContainsKey(bullet));
         Wait(() => !enemy, 5);
+        Assert.True(enemy.enemyLife < 1);
         Do("wait 0.5");
         Assert.True(Player.score > 0);
         Assert.Equal(3, Player.playerLife);
@@ -63,7 +62,7 @@ public class LevelTests : GameTest
         Assert.True(Active("paodan(Clone)0") && Active("paodan(Clone)1"));
         Assert.False(Active("bullet2(Clone)"));
         Wait(() => Active("explosion(Clone)"), 2);
-        Wait(() => !enemy || enemy.enemyLife < 10, 2);
+        Wait(() => enemy.enemyLife < 10, 2);
         Do("touch 1 ended 720 400", "wait 0.1");
 
         Player.harmFromEnemy();

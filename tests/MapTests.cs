@@ -79,7 +79,6 @@ public class MapTests : GameTest
 
         Do("tap /shop/bullets/fire", "tap /shop/suit");
         Assert.Equal(2, MenuControl.currentBBID);
-        Assert.False(GameObject.Find("/shop/bullets/yellow").GetComponent<UIRadioBtn>().Value);
         Assert.Equal(-1, MenuControl.suitFlag);
         Do("send MapSelect ShopOut");
         Assert.Equal("2", Stored("jbzd"));

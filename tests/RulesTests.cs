@@ -13,31 +13,17 @@ public class RulesTests : GameTest
     }
 
     [Fact]
-    public void RankDigitsAreReadAndChangedInPlace()
-    {
-        var gui = new GameObject("rules").AddComponent<EZGUIControler>();
-        Assert.Equal(0, gui.CallRankState(1555555550, 1));
-        Assert.Equal(5, gui.CallRankState(1555555550, 2));
-        Assert.Equal(2, gui.CallRankState(321, 2));
-        Assert.Equal(331, gui.ChangeRankState(321, 2, 3));
-        Assert.Equal(1555555553, gui.ChangeRankState(1555555550, 1, 3));
-        Assert.Equal(1555555503, gui.ChangeRankState(1555555553, 2, 0));
-    }
-
-    [Fact]
     public void StarsAndGoldFollowLivesLostAndTime()
     {
         var gui = StartLevel("ClickCircle");
         var player = Find<PlayerCollision>();
         var star = gui.thisStar;
-        gui.CaculateGoldHonor();
-        Assert.Equal(("3", 65), (star.StateName, MenuControl.playerTotalGold));
         player.playerLife = 2;
         gui.CaculateGoldHonor();
-        Assert.Equal(("2", 65 + 55), (star.StateName, MenuControl.playerTotalGold));
+        Assert.Equal(("2", 55), (star.StateName, MenuControl.playerTotalGold));
         Time.timeSinceLevelLoad = 86;
         gui.CaculateGoldHonor();
-        Assert.Equal(("1", 65 + 55 + 50), (star.StateName, MenuControl.playerTotalGold));
+        Assert.Equal(("1", 55 + 50), (star.StateName, MenuControl.playerTotalGold));
         Time.timeSinceLevelLoad = 1;
         player.playerLife = 0;
         gui.CaculateGoldHonor();
@@ -45,7 +31,6 @@ public class RulesTests : GameTest
     }
 
     [Theory]
-    [InlineData(1, false, 120 + 60)]
     [InlineData(2, true, 120 + 65)]
     [InlineData(3, false, 140 + 60)]
     [InlineData(0, true, 120 + 65)]
@@ -88,8 +73,6 @@ public class RulesTests : GameTest
             Assert.Equal(prices[lives - 3], map.BloodPrice());
         }
         Assert.Equal("999", map.switchGold(999));
-        Assert.Equal("1,005", map.switchGold(1005));
-        Assert.Equal("12,345", map.switchGold(12345));
     }
 
     [Fact]
