@@ -70,9 +70,7 @@ public static class Game
                 Host.QueueTouch(int.Parse(words[1]), phase, Number(words[3]), Number(words[4]));
                 break;
             case "app":
-                bool pause = words[1] == "pause" ? true : words[1] == "resume" ? false : throw new ArgumentException("app pause or app resume");
-                foreach (var b in Host.ActiveComponents<MonoBehaviour>().ToList())
-                    b.GetType().GetMethod("OnApplicationPause")?.Invoke(b, new object[] { pause });
+                Host.ApplicationPause(words[1] == "pause" ? true : words[1] == "resume" ? false : throw new ArgumentException("app pause or app resume"));
                 break;
             case "key":
                 Host.QueueKey(Enum.Parse<KeyCode>(words[1], true));

@@ -268,29 +268,29 @@ static class Scenes
         // the end of ChangeEnemyKind); the kinds charged blue places are blue enemies that give
         // them back, and 7 is the boss. enemyPawner0 (level0) charges other scores.
         Transform Blue(string name, int score, int place) => Enemy<enemyController>(name, e => { e.dieScore = score; e.bluePlace = place; });
-        var boss = Enemy<enemyControllerBoss>("jianEnemy", e => { });
-        var kinds = mapID == 0 ? new[]
+        bool level0 = mapID == 0;
+        var kinds = new[]
         {
-            Blue("blueEnemy(0)", 1, 1), Blue("blueEnemy(2)", 3, 3),
-            Enemy<enemyControllerLu>("luEnemy", e => { e.enemyLife = 10; e.enemySpeed = 1.2f; e.rushDistance = 4; e.destroyTime = 0.5f; e.radius = 0.6f; }),
-            Enemy<enemyControllerSnow>("snowEnemy", e => { e.separateDis = 4; e.fireRate = 1; e.fireBall = Shot("snowBall", 5, 1.5f, 0.5f); }),
-            Blue("blueEnemy(3)", 5, 5), Blue("blueEnemy(4)", 13, 3), Blue("blueEnemy(4)", 18, 3), boss,
-            Enemy<enemyControllerClown>("clownEnemy", e =>
-            {
-                e.enemyLife = 30; e.runTime = 4; e.fireTime = 2; e.fireAnimationSpeed = 1; e.magicBall = Shot("magicBall", 4, 2, 0.5f);
-                Add<SimpleBulletClown>(e.magicBall.gameObject);
-            }),
-        } : new[]
-        {
-            Blue("blueEnemy(0)", 1, 1), Blue("blueEnemy(2)", 3, 3),
-            Enemy<enemyControllerGreen>("purpleEnemy", e => e.enemyLife = 20),
-            Enemy<enemyControllerYellow>("yellowEnemy", e => { e.enemyLife = 10; e.bombReady = 1.5f; e.destroyTime = 0.5f; e.bombHitRidus = 2; e.radius = 0.6f; }),
-            Blue("blueEnemy(3)", 5, 5), Blue("blueEnemy(4)", 8, 3), Blue("blueEnemy(4)", 8, 3), boss,
-            Enemy<enemyControllerRed>("redEnemy", e => { e.separateDis = 4; e.fireRate = 1; e.fireBall = Shot("fireBall", 5, 1.5f, 0.5f); }),
+            Blue("blueEnemy(0)", 1, 1),
+            Blue("blueEnemy(2)", 3, 3),
+            level0 ? Enemy<enemyControllerLu>("luEnemy", e => { e.enemyLife = 10; e.enemySpeed = 1.2f; e.rushDistance = 4; e.destroyTime = 0.5f; e.radius = 0.6f; })
+                : Enemy<enemyControllerGreen>("purpleEnemy", e => e.enemyLife = 20),
+            level0 ? Enemy<enemyControllerSnow>("snowEnemy", e => { e.separateDis = 4; e.fireRate = 1; e.fireBall = Shot("snowBall", 5, 1.5f, 0.5f); })
+                : Enemy<enemyControllerYellow>("yellowEnemy", e => { e.enemyLife = 10; e.bombReady = 1.5f; e.destroyTime = 0.5f; e.bombHitRidus = 2; e.radius = 0.6f; }),
+            Blue("blueEnemy(3)", 5, 5),
+            Blue("blueEnemy(4)", level0 ? 13 : 8, 3),
+            Blue("blueEnemy(4)", level0 ? 18 : 8, 3),
+            Enemy<enemyControllerBoss>("jianEnemy", e => { }),
+            level0 ? Enemy<enemyControllerClown>("clownEnemy", e =>
+                {
+                    e.enemyLife = 30; e.runTime = 4; e.fireTime = 2; e.fireAnimationSpeed = 1; e.magicBall = Shot("magicBall", 4, 2, 0.5f);
+                    Add<SimpleBulletClown>(e.magicBall.gameObject);
+                })
+                : Enemy<enemyControllerRed>("redEnemy", e => { e.separateDis = 4; e.fireRate = 1; e.fireBall = Shot("fireBall", 5, 1.5f, 0.5f); }),
         };
         var pawner = Obj("EnemyPawner");
         var points = new[] { (-9f, 9f), (9f, 9f), (-9f, -9f), (9f, -9f), (0f, 10f) }.Select((p, i) => Obj("pawnPoint" + i, pawner.transform, p.Item1, 0, p.Item2).transform).ToArray();
-        if (mapID == 0)
+        if (level0)
         {
             var spawner = Add<enemyPawner0>(pawner);
             spawner.pawnPoint = points;

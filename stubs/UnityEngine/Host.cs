@@ -108,6 +108,12 @@ namespace UnityEngine
             if (pendingLevel != null) LoadScene(pendingLevel);
         }
 
+        /// <summary>The app goes to the background or comes back: OnApplicationPause on the active scripts.</summary>
+        public static void ApplicationPause(bool pause)
+        {
+            foreach (var b in ActiveComponents<MonoBehaviour>().ToList()) Call(b, "OnApplicationPause", pause);
+        }
+
         /// <summary>Runs frames for the given seconds of real (unscaled) time.</summary>
         public static void Run(float seconds)
         {
