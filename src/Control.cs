@@ -97,9 +97,14 @@ public class Control : MonoBehaviour
 	
 	public virtual void OnEndGame()
 	{
-		// Disabling this component as well stops Update from moving or firing after the game ends.
+		// Disabling this component as well stops Update from moving after the game ends, so a held
+		// fire stick is released here.
 		moveJoystick.Disable();
 		rotateJoystick.Disable();
+		animationCon.StopFire();
+		autoFireLeft.OnStopFire();
+		autoFireRight.OnStopFire();
+		paodanLau.StopFire();
 		enabled = false;
 	}
 	

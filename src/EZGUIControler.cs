@@ -69,6 +69,7 @@ public class EZGUIControler : MonoBehaviour
 		public float thisBestTime;
 		public int thisBasicGold;
 		private int thisFinalGold = 100;
+		private int thisPaidGold;
 		public float mutiply = 1;
 		private int thisStarNum;
 	
@@ -480,7 +481,9 @@ public class EZGUIControler : MonoBehaviour
 		
 			thisGold.Text =" " + thisFinalGold;
 			
-			MenuControl.playerTotalGold += thisFinalGold;
+			// After a revive the score runs on, so only the gold not yet paid this run is added.
+			MenuControl.playerTotalGold += thisFinalGold - thisPaidGold;
+			thisPaidGold = thisFinalGold;
 			
 					switch(MapSelect.mapID)
 					{

@@ -52,7 +52,7 @@ public class ItemPawner : MonoBehaviour {
 			}
 			else{
 				if(randomNum<0.2f){//earth
-					bagID=2;
+					bagID=3;
 				}
 				else if(randomNum>=0.2f && randomNum<0.5f){//ling
 					bagID=4;

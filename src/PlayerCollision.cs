@@ -137,7 +137,8 @@ public  class PlayerCollision : MonoBehaviour
 		{
 			Destroy(hit.gameObject);
 			AudioSource.PlayClipAtPoint(bagEatSound, transform.position, 1.0f);
-			StartCoroutine(ChangeMode());
+			if(isTankMode==false)
+				StartCoroutine(ChangeMode());
 
 		}
 		else if(hit.gameObject.tag == "lifeItem")

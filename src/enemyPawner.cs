@@ -284,9 +284,9 @@ public class enemyPawner : MonoBehaviour
 				//改变产生种类和频率
 				if (MenuControl.isAdventure)
 				{
+					ChangePawnRate();
 					if (isCoolDown == false)
 					ChangeEnemyKind();
-					ChangePawnRate();
 				
 				}
 				else
@@ -301,6 +301,9 @@ public class enemyPawner : MonoBehaviour
 				// missed frame does not shift the schedule.
 				nextPawnTime += pawnRate;
 			}
+			// While the blue cap holds, the schedule waits at the clock, so freed places do not
+			// bring a burst of catch-up spawns.
+			else nextPawnTime = Time.timeSinceLevelLoad;
 		}
 		
 		// Adventure target is reached only once the score passes the last threshold and every

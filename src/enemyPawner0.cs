@@ -209,7 +209,7 @@ public class enemyPawner0 : MonoBehaviour
 			pawnFa = pawnFactorB;
 			break;
 		case 3:
-			pro = proF;
+			pro = proC;
 			pawnFa = pawnFactorC;
 			break;
 		case 4:
@@ -244,14 +244,14 @@ public class enemyPawner0 : MonoBehaviour
 	
 	public virtual void Update ()
 	{	
-		// nextPawnTime grows by pawnRate from zero rather than from now, so after a stall (blue
-		// cap reached) spawns catch up one per frame until it passes the clock again.
+		// nextPawnTime grows by pawnRate from zero rather than from now; while the blue cap holds
+		// it waits at the clock, so freed places do not bring a burst of catch-up spawns.
 		if( Time.timeSinceLevelLoad > nextPawnTime && playerCol.currentBlueNumber < maxBlueEnemy){
 			ChoicePwanPoint();
 			
 			if(MenuControl.isAdventure){
-			if(!isCoolDown)ChangeEnemyKind();
 			ChangePawnRate();
+			if(!isCoolDown)ChangeEnemyKind();
 			}
 			else{
 			ChangeProRate();
@@ -265,6 +265,7 @@ public class enemyPawner0 : MonoBehaviour
 			}
 			nextPawnTime +=pawnRate;			
 		}
+		else nextPawnTime = Mathf.Max(nextPawnTime, Time.timeSinceLevelLoad);
 		
 		
 		// Adventure target is reached once the score passes pawnFa[5] and equals totalScore, i.e.

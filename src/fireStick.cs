@@ -60,7 +60,8 @@ public class fireStick : MonoBehaviour {
 	public void Update ()
 	{
 		// Only touches on the right half of the screen are handled here; the left half belongs to
-		// the move stick.
+		// the move stick. The finger holding the stick is followed anywhere, even while paused, so
+		// its release always counts.
 		int count=Input.touchCount;		
 		touchCountNumber=Input.touchCount;
 		for(var i=0;i<count;i++)
@@ -74,7 +75,7 @@ public class fireStick : MonoBehaviour {
 				TurnFireModeOff();
 				break;
 			}
-			if(touch.position.x>Screen.width/2 && isPause==false){
+			if((touch.position.x>Screen.width/2 && isPause==false) || lastFingerId==touch.fingerId){
 				disCircle=touch.position-fireCircleCenter;
 				// A new press is ignored while the knob is shown, so a second finger cannot steal
 				// the stick from the one holding it.

@@ -67,7 +67,9 @@ public class joyStick : MonoBehaviour
 				fireControl.SetPauseOn();
 				break;
 			}
-			if(touch.position.x<Screen.width/2 && isPause==false)
+			// The finger holding the stick is followed anywhere, even while paused, so its release
+			// always counts.
+			if((touch.position.x<Screen.width/2 && isPause==false) || lastFingerId==touch.fingerId)
 			{
 				disCircle=touch.position-padCenter;
 				if(touch.phase==TouchPhase.Began && touchBall.enabled!=true)

@@ -36,7 +36,7 @@ public class tapControl : MonoBehaviour {
 		var velocity = Character.velocity;
 		velocity.y = 0;
 		if (velocity.magnitude > 0.1f)
-			thisTransform.forward=Vector3.forward;	
+			thisTransform.forward=velocity;	
 	}
 	
 	public void CharacterControl()

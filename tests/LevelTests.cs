@@ -143,6 +143,15 @@ public class LevelTests : GameTest
         Assert.Equal(score.ToString(), Stored("zgyi"));
         Assert.Equal(wave.ToString(), Stored("zhyi"));
         Assert.Equal(gold.ToString(), Stored("zjb"));
+
+        BillingService.Paid = true;
+        Do("send EZguiController ClickFuHuo");
+        Assert.Equal(3, Player.playerLife);
+        Wait(() => Player.playerLife == 0, 90);
+        Do("wait 2.5");
+        Assert.True(Shown("Zdefen") && Shown("fuhuoIcon"));
+        Assert.Equal(" " + MenuControl.playerTotalGold, Text("/PanelController/EZguiController/panel/winBoard/thisGold"));
+        BillingService.Paid = false;
         Do("send EZguiController ClickFuHuo");
         Assert.Equal("map", Application.loadedLevelName);
     }
@@ -171,6 +180,28 @@ public class LevelTests : GameTest
         Assert.Equal(0, Time.timeScale);
         Do("touch 5 began 480 173", "wait 0.1");
         Assert.Equal(1, Time.timeScale);
+
+        // Sticks let go wherever their finger lifts: the pause press took the fire stick.
+        var fire = Find<fireStick>();
+        var knob = fire.GetComponent<GUITexture>();
+        Do("touch 5 ended 480 173", "wait 0.1");
+        Assert.False(knob.enabled);
+        Do("touch 0 began 200 300", "wait 0.1", "touch 0 moved 250 300", "wait 0.1", "touch 0 moved 600 300", "wait 0.1", "touch 0 ended 600 300", "wait 0.1");
+        Assert.Equal(Vector2.zero, Find<joyStick>().padPosition);
+        Do("touch 1 began 720 320", "wait 0.1", "touch 1 moved 730 330", "wait 0.1", "touch 5 began 900 610", "wait 1");
+        Do("touch 1 ended 730 330", "touch 5 ended 900 610", "wait 0.1", "touch 5 began 480 173", "wait 0.1", "touch 5 ended 480 173", "wait 0.1");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(fire.isFireTouched || knob.enabled);
+    }
+
+    [Fact]
+    public void ATapMovesTheChickenTowardItFacingTheWay()
+    {
+        Launch(tap: true);
+        Do("send MenuControl ClickCircle", "send MapSelect TapRank1", "touch 0 began 200 60", "wait 0.04", "touch 0 stationary 200 60", "wait 0.5");
+        var moved = Player.transform.position;
+        Assert.True(moved.x < -0.5f);
+        Assert.True(Vector3.Dot(Player.transform.forward, new Vector3(moved.x, 0, moved.z).normalized) > 0.9f);
     }
 
     [Fact]

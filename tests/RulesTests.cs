@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -93,6 +95,52 @@ public class RulesTests : GameTest
             last = kind;
         }
         Assert.True(others > 100);
+    }
+
+    [Fact]
+    public void ItemsAfterFiftySecondsAreTheLateBags()
+    {
+        StartLevel("ClickCircle");
+        var bags = new HashSet<string>();
+        for (int i = 1; i < 40; i++)
+        {
+            Time.timeSinceLevelLoad = 43 + 56 * i;
+            Host.Frame();
+            bags.UnionWith(Host.SceneObjects().Where(g => g.tag == "weaponItem" || g.tag == "paodanItem").Select(g => g.name));
+        }
+        Assert.Contains("greenBullet(Clone)", bags);
+        Assert.DoesNotContain("waveBullet(Clone)", bags);
+    }
+
+    [Fact]
+    public void SpawnersChargeWhatTheySpawnKeepTheirPaceAndTheirTables()
+    {
+        StartLevel("ClickCircle");
+        var player = Find<PlayerCollision>();
+        var seen = new HashSet<GameObject>();
+        int Spawned() => Host.SceneObjects().Count(g => g.tag == "enemys" && g.name != "Towers" && seen.Add(g));
+        Spawned();
+        player.currentBlueNumber = 24;
+        Do("wait 6");
+        Assert.Equal(0, Spawned());
+        player.currentBlueNumber = 0;
+        Do("wait 1");
+        Assert.Equal(1, Spawned());
+
+        player.totalScore = 26;
+        for (float t = 0; t < 12; t += Host.FrameStep)
+        {
+            int charged = player.totalScore;
+            Host.Frame();
+            Assert.Equal(player.totalScore > charged, Spawned() > 0);
+        }
+
+        Saved(("cjxi", "1555555000"));
+        Launch();
+        Do("send MenuControl ClickCircle", "send MapSelect TapMapNew", "send MapSelect TapRank3");
+        var pawner = Find<enemyPawner0>();
+        var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+        Assert.Same(typeof(enemyPawner0).GetField("proC", flags).GetValue(pawner), typeof(enemyPawner0).GetField("pro", flags).GetValue(pawner));
     }
 
     [Fact]
