@@ -160,6 +160,7 @@ public class enemyControllerClown : MonoBehaviour {
 		if(Mathf.Abs(_transform.position.x) > 15 || Mathf.Abs(_transform.position.z) > 15){
 			playerCol.addScore(30);
 			Destroy(gameObject);
+			if(!enemyIsDie) Spawner.Destroy(headIconInstance);
 		}
 		
 		distanceToPlayer = objPlayer.transform.position - _transform.position;
@@ -205,8 +206,8 @@ public class enemyControllerClown : MonoBehaviour {
 			// this divides by zero, so that case is handled first below.
 			Krelative = (enemySPosition.y - mainCamera.pixelHeight /2) / (enemySPosition.x - mainCamera.pixelWidth /2);
 			if(enemySPosition.x == mainCamera.pixelWidth /2){
-				headRender.enabled = true;
-				if( enemySPosition.y > ((float)mainCamera.pixelHeight /2 + headOffset)) borderHeadY = (float)mainCamera.pixelHeight /2 - (float)iconOffset;
+				headRender.enabled = enemySPosition.y > ((float)mainCamera.pixelHeight + headOffset) || enemySPosition.y < (0 - headOffset);
+				if( enemySPosition.y > ((float)mainCamera.pixelHeight + headOffset)) borderHeadY = (float)mainCamera.pixelHeight - (float)iconOffset;
 				if(enemySPosition.y < (0 - headOffset)) borderHeadY = 0 + iconOffset;
 				
 				borderHeadX = mainCamera.pixelWidth /2;

@@ -114,6 +114,7 @@ public class enemyControllerGreen : MonoBehaviour {
 		if(_transform.position.x > 15 || _transform.position.x < -15 || _transform.position.z > 15 || _transform.position.z < -15) {
 			Destroy(gameObject);
 			playerCol.addScore(5);
+			if(enemyIsDie == false) Spawner.Destroy(headIconInstance);
 		}
 		
 		// All movement is gated on the rigidbody, which is destroyed on death, so dead enemies
@@ -146,8 +147,8 @@ public class enemyControllerGreen : MonoBehaviour {
 			// handled separately to avoid dividing by zero.
 			Krelative = (enemySPosition.y - mainCamera.pixelHeight /2) / (enemySPosition.x - mainCamera.pixelWidth /2);
 			if(enemySPosition.x == mainCamera.pixelWidth /2){
-				headRender.enabled = true;
-				if( enemySPosition.y > ((float)mainCamera.pixelHeight /2 + headOffset)) borderHeadY = (float)mainCamera.pixelHeight /2 - (float)iconOffset;
+				headRender.enabled = enemySPosition.y > ((float)mainCamera.pixelHeight + headOffset) || enemySPosition.y < (0 - headOffset);
+				if( enemySPosition.y > ((float)mainCamera.pixelHeight + headOffset)) borderHeadY = (float)mainCamera.pixelHeight - (float)iconOffset;
 				if(enemySPosition.y < (0 - headOffset)) borderHeadY = 0 + iconOffset;
 				
 				borderHeadX = mainCamera.pixelWidth /2;

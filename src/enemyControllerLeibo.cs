@@ -183,6 +183,7 @@ public class enemyControllerLeibo : MonoBehaviour {
 		if(Mathf.Abs(_transform.position.x)  > 15 || Mathf.Abs(_transform.position.z) > 15) {
 			playerCol.addScore(50);
 			Destroy(gameObject);
+			if(!enemyIsDie) Spawner.Destroy(headIconInstance);
 		}
 		distanceToPlayer = (objPlayer.transform.position - _transform.position) ;
 		
@@ -264,9 +265,9 @@ public class enemyControllerLeibo : MonoBehaviour {
 			// Krelative divides by zero when the enemy is exactly on the vertical centre line, so
 			// that case is handled on its own here.
 			if(enemySPosition.x == mainCamera.pixelWidth/2){
-				headRender.enabled = true;
-				if(enemySPosition.y > mainCamera.pixelHeight/2+ headOffset) 
-					borderHeadY = mainCamera.pixelHeight/2-iconOffset;
+				headRender.enabled = enemySPosition.y > mainCamera.pixelHeight+ headOffset || enemySPosition.y < 0- headOffset;
+				if(enemySPosition.y > mainCamera.pixelHeight+ headOffset) 
+					borderHeadY = mainCamera.pixelHeight-iconOffset;
 				if(enemySPosition.y < 0- headOffset )  borderHeadY = 0+ iconOffset;
 				borderHeadX = mainCamera.pixelWidth/2;
 			}else{	

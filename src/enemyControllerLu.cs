@@ -224,6 +224,7 @@ public class enemyControllerLu : MonoBehaviour {
         {
             Destroy(gameObject);
 			playerCol.addScore(10);
+			if(!enemyIsDie) Spawner.Destroy(headIconInstance);
 		}
 
 
@@ -306,9 +307,9 @@ public class enemyControllerLu : MonoBehaviour {
 		
 		// Exactly centred x would divide by zero in Krelative, so it is handled on its own.
 		if(enemySPosition.x == mainCamera.pixelWidth/2){
-			headRender.enabled = true;
-			if(enemySPosition.y > mainCamera.pixelHeight/2+ headOffset) 
-			borderHeadY = mainCamera.pixelHeight/2-iconOffset;
+			headRender.enabled = enemySPosition.y > mainCamera.pixelHeight+ headOffset || enemySPosition.y < 0- headOffset;
+			if(enemySPosition.y > mainCamera.pixelHeight+ headOffset) 
+			borderHeadY = mainCamera.pixelHeight-iconOffset;
 			if(enemySPosition.y < 0- headOffset )  borderHeadY = 0+ iconOffset;
 			borderHeadX = mainCamera.pixelWidth/2;
 		}else{	

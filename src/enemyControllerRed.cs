@@ -177,6 +177,7 @@ public class enemyControllerRed : MonoBehaviour
         {
             Destroy(gameObject);
             playerCol.addScore(20);
+            if (enemyIsDie == false) { Spawner.Destroy(headIconInstance); }
         }
 
         distanceToPlayer = (objPlayer.transform.position - _transform.position); //敌人与玩家的距离 
@@ -255,11 +256,11 @@ public class enemyControllerRed : MonoBehaviour
             Krelative = (enemySPosition.y - mainCamera.pixelHeight / 2) / (enemySPosition.x - mainCamera.pixelWidth / 2);
             if (enemySPosition.x == mainCamera.pixelWidth / 2)
             {
-                headRender.enabled = true;
+                headRender.enabled = (enemySPosition.y > mainCamera.pixelHeight + headOffset) || (enemySPosition.y < 0 - headOffset);
 
-                if (enemySPosition.y > mainCamera.pixelHeight / 2 + headOffset)
+                if (enemySPosition.y > mainCamera.pixelHeight + headOffset)
                 {
-                    borderHeadY = mainCamera.pixelHeight / 2 - iconOffset;
+                    borderHeadY = mainCamera.pixelHeight - iconOffset;
 
                 }
                 if (enemySPosition.y < 0 - headOffset)

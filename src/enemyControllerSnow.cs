@@ -177,6 +177,7 @@ public class enemyControllerSnow : MonoBehaviour
         {
             Destroy(gameObject);
             playerCol.addScore(15);
+            if (enemyIsDie == false) { Spawner.Destroy(headIconInstance); }
         }
 
         // After death the rigidbody is gone, so only the die branch below may run; the move
@@ -253,10 +254,10 @@ public class enemyControllerSnow : MonoBehaviour
             Krelative = (enemySPosition.y - mainCamera.pixelHeight / 2) / (enemySPosition.x - mainCamera.pixelWidth / 2);
             if (enemySPosition.x == mainCamera.pixelWidth / 2)
             {
-                headRender.enabled = true;
-                if (enemySPosition.y > mainCamera.pixelHeight / 2 + headOffset)
+                headRender.enabled = (enemySPosition.y > mainCamera.pixelHeight + headOffset) || (enemySPosition.y < 0 - headOffset);
+                if (enemySPosition.y > mainCamera.pixelHeight + headOffset)
                 {
-                    borderHeadY = mainCamera.pixelHeight / 2 - iconOffset;
+                    borderHeadY = mainCamera.pixelHeight - iconOffset;
 
                 }
                 if (enemySPosition.y < 0 - headOffset)

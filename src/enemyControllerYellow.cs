@@ -145,6 +145,7 @@ public class enemyControllerYellow : MonoBehaviour {
 		{
 			Destroy(gameObject);
 			playerCol.addScore(5);
+			if (enemyIsDie == false) Spawner.Destroy(headIconInstance);
 		}
 
 		//如果敌人死亡，不加载计时器
@@ -193,11 +194,11 @@ public class enemyControllerYellow : MonoBehaviour {
 			//敌人位于屏幕中间竖直线上
 			if (enemySPosition.x == mainCamera.pixelWidth/2)
 			{
-					headRender.enabled = true;
+					headRender.enabled = (enemySPosition.y > mainCamera.pixelHeight + headOffset)||(enemySPosition.y < 0 - headOffset);
 					
 					//敌人位于屏幕上方
-					if (enemySPosition.y > mainCamera.pixelHeight/2 + headOffset)
-					borderHeadY = mainCamera.pixelHeight/2 - iconOffset;
+					if (enemySPosition.y > mainCamera.pixelHeight + headOffset)
+					borderHeadY = mainCamera.pixelHeight - iconOffset;
 				
 					//敌人位于屏幕下方
 					if (enemySPosition.y < 0 - headOffset)
