@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class MapSelect : MonoBehaviour
@@ -877,27 +875,27 @@ public class MapSelect : MonoBehaviour
 				buyTips[i].SetActive(false);			
 		}		
 		
-		var itemDataNumber = list.SelectedItem.Data;		
+		int itemDataNumber = (int)list.SelectedItem.Data;		
 		
-		if(RuntimeServices.EqualityOperator(itemDataNumber, 0))						
+		if(itemDataNumber == 0)						
 			buyTips[0].SetActive(true);
 		
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 1))		
+		else if(itemDataNumber == 1)		
 			buyTips[1].SetActive(true);
 
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 2))		
+		else if(itemDataNumber == 2)		
 			buyTips[2].SetActive(true);
 
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 3))		
+		else if(itemDataNumber == 3)		
 			buyTips[3].SetActive(true);
 
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 4))		
+		else if(itemDataNumber == 4)		
 			buyTips[4].SetActive(true);
 
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 5))		
+		else if(itemDataNumber == 5)		
 			buyTips[5].SetActive(true);
 		
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 6))		
+		else if(itemDataNumber == 6)		
 			buyTips[6].SetActive(true);
 		
 		else						
@@ -938,29 +936,29 @@ public class MapSelect : MonoBehaviour
 	public virtual void YesBuyFee()
 	{
 		
-		var itemDataNumber = list.SelectedItem.Data;		
+		int itemDataNumber = (int)list.SelectedItem.Data;		
 		
-		if(RuntimeServices.EqualityOperator(itemDataNumber, 1) || RuntimeServices.EqualityOperator(itemDataNumber, 2) || RuntimeServices.EqualityOperator(itemDataNumber, 3))
+		if(itemDataNumber == 1 || itemDataNumber == 2 || itemDataNumber == 3)
 		{		
 			adControl.feeIndex = 4;
 			adControl.PayFee();
 		}
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 4) || RuntimeServices.EqualityOperator(itemDataNumber, 5) || RuntimeServices.EqualityOperator(itemDataNumber, 6))
+		else if(itemDataNumber == 4 || itemDataNumber == 5 || itemDataNumber == 6)
 		{		
 			adControl.feeIndex = 5;
 			adControl.PayFee();
 		}
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 7) || RuntimeServices.EqualityOperator(itemDataNumber, 8) || RuntimeServices.EqualityOperator(itemDataNumber, 9))
+		else if(itemDataNumber == 7 || itemDataNumber == 8 || itemDataNumber == 9)
 		{		
 			adControl.feeIndex = 6;
 			adControl.PayFee();
 		}
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 10) || RuntimeServices.EqualityOperator(itemDataNumber, 11) || RuntimeServices.EqualityOperator(itemDataNumber, 12))
+		else if(itemDataNumber == 10 || itemDataNumber == 11 || itemDataNumber == 12)
 		{		
 			adControl.feeIndex = 7;
 			adControl.PayFee();
 		}
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 13) || RuntimeServices.EqualityOperator(itemDataNumber, 14) || RuntimeServices.EqualityOperator(itemDataNumber, 15))
+		else if(itemDataNumber == 13 || itemDataNumber == 14 || itemDataNumber == 15)
 		{		
 			adControl.feeIndex = 8;
 			adControl.PayFee();
@@ -977,34 +975,34 @@ public class MapSelect : MonoBehaviour
 		newBulletID = 0;
 
 		
-		var itemDataNumber = list.SelectedItem.Data;		
+		int itemDataNumber = (int)list.SelectedItem.Data;		
 		
-		if(RuntimeServices.EqualityOperator(itemDataNumber, 0))
+		if(itemDataNumber == 0)
 		{		
 			adControl.feeIndex = 3;
 			adControl.PayFee();			
 		}
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 1))
+		else if(itemDataNumber == 1)
 		{		
 			adControl.feeIndex = 4;
 			adControl.PayFee();
 		}
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 2))
+		else if(itemDataNumber == 2)
 		{		
 			adControl.feeIndex = 5;
 			adControl.PayFee();
 		}
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 3))
+		else if(itemDataNumber == 3)
 		{		
 			adControl.feeIndex = 6;
 			adControl.PayFee();
 		}
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 4))
+		else if(itemDataNumber == 4)
 		{		
 			adControl.feeIndex = 7;
 			adControl.PayFee();
 		}
-		else if(RuntimeServices.EqualityOperator(itemDataNumber, 5))
+		else if(itemDataNumber == 5)
 		{		
 			adControl.feeIndex = 8;
 			adControl.PayFee();
@@ -1235,7 +1233,7 @@ public class MapSelect : MonoBehaviour
 	public virtual void RadioButtonSelected(IUIObject obj)
 	{
 		UIRadioBtn btn = (UIRadioBtn)obj;
-		MenuControl.currentBBID = RuntimeServices.UnboxInt32(btn.data); 
+		MenuControl.currentBBID = (int)btn.data; 
 	}
 	
 	public virtual void ShowHideUnlockDialog(bool isShow)
@@ -1269,7 +1267,7 @@ public class MapSelect : MonoBehaviour
 	
 	public virtual void pointMessage(string message)
 	{
-		wanpuJifen = UnityBuiltins.parseInt(message);
+		wanpuJifen = int.Parse(message);
 	}
 	
 	

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang;
 
 /// <summary>
 /// Main menu controller; its statics hold saved progress, scores and inventory, and they outlive

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang;
 
 /// <summary>
 /// Fires the selected projectile prefab at fireRate while firing is held, and toggles both muzzle

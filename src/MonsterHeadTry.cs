@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang;
 
 /// <summary>
 /// Moves from the bottom-left screen corner, 10 units past the near plane, diagonally up and right

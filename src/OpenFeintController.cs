@@ -1,6 +1,5 @@
 //Open Feint 控制类
 using UnityEngine;
-using Boo.Lang;
 
 
 /// <summary>

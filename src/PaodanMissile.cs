@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang;
 
 /// <summary>
 /// Flies straight ahead and explodes either on its first collision or when lifeTime runs out.
