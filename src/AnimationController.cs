@@ -40,13 +40,11 @@ public class AnimationController : MonoBehaviour
 	
     public virtual void Update ()
     {
-        bool boolTemp = true;
         // Vertical velocity is dropped, so falling under gravity alone never selects a run clip.
         Vector3 horizontalVelocity = Character.velocity;
-        Vector3 horizontalVelocity0 = horizontalVelocity;
-        horizontalVelocity0.y = 0;
+        horizontalVelocity.y = 0;
 
-        var speed = horizontalVelocity0.magnitude;
+        var speed = horizontalVelocity.magnitude;
 
         if(bulletIsOn)
         {
@@ -57,7 +55,7 @@ public class AnimationController : MonoBehaviour
                 if (speed == 0 && !fire)
                     animationTarget.CrossFade("idle");
                 else
-                    if (speed == 0 && fire == boolTemp)
+                    if (speed == 0 && fire == true)
                         animationTarget.CrossFade("fire");
                     else
                         if (speed > 0 && !fire)
@@ -85,7 +83,7 @@ public class AnimationController : MonoBehaviour
                     if (speed == 0 && !fire)
                         animationTarget.CrossFade("paoidle");
                     else
-                        if (speed == 0 && fire == boolTemp)
+                        if (speed == 0 && fire == true)
                             animationTarget.CrossFade("paofire");
                         else
                             if (speed > 0 && !fire)

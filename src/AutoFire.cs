@@ -62,13 +62,13 @@ public class AutoFire : MonoBehaviour {
 				}
 				if(currentBulletNumber>0)
 				{
-					GameObject bulletClone=Spawner.Spawn(bulletPrefab[weaponID], spawnPoint.position, spawnPoint.rotation ) as GameObject;
+					Spawner.Spawn(bulletPrefab[weaponID], spawnPoint.position, spawnPoint.rotation );
 					// Weapon 5 adds two extra bullets angled about 27 degrees left and right of
 					// forward.
 					if(weaponID==5)
 					{
-						GameObject bulletClone2=Spawner.Spawn ( bulletPrefab[weaponID],spawnPoint.position,Quaternion.LookRotation(spawnPoint.forward+spawnPoint.right/2)) as GameObject;
-						GameObject bulletClone1=Spawner.Spawn ( bulletPrefab[weaponID],spawnPoint.position,Quaternion.LookRotation(spawnPoint.forward-spawnPoint.right/2)) as GameObject;
+						Spawner.Spawn ( bulletPrefab[weaponID],spawnPoint.position,Quaternion.LookRotation(spawnPoint.forward+spawnPoint.right/2));
+						Spawner.Spawn ( bulletPrefab[weaponID],spawnPoint.position,Quaternion.LookRotation(spawnPoint.forward-spawnPoint.right/2));
 					}			
 				}
 			}
@@ -84,9 +84,8 @@ public class AutoFire : MonoBehaviour {
 
 		
 	public void OnStartFire () {
-		bool flag=true;
 		firing = true;
-		if (bulletIsOn && gameObject.active==flag) {
+		if (bulletIsOn && gameObject.active==true) {
 			muzzleFlashFront[weaponID].active=true;	
 			flashRender=muzzleFlashFront[weaponID].GetComponent(typeof(MeshRenderer)) as MeshRenderer;
 			if (audio) {
@@ -106,12 +105,11 @@ public class AutoFire : MonoBehaviour {
 	
 	public void changeWeapon(int i,int bulletNum)
 	{
-		bool flag=true;
 		bulletIsOn=true;
 		// The old weapon's flash must be hidden before weaponID changes, or it stays visible.
 		muzzleFlashFront[weaponID].active=false;
 		weaponID=i;
-		if(firing && gameObject.active==flag)
+		if(firing && gameObject.active==true)
 			muzzleFlashFront[weaponID].active=true;
 		currentBulletNumber=bulletNum;
 		frequency=currentFre[weaponID];

@@ -35,18 +35,16 @@ public class CameraFollow : MonoBehaviour
 		
 		if (zLimit == false)
 		{
-			float temp = targetTransform.position.z;
-			Vector3 temv = thisTransform.position;
-			temv.z = temp;
-			thisTransform.position = temv;
+			Vector3 cameraPos = thisTransform.position;
+			cameraPos.z = targetTransform.position.z;
+			thisTransform.position = cameraPos;
 		}
 		
 		if (xLimit == false)
 		{
-			float temp = targetTransform.position.x;
-			Vector3 temv = thisTransform.position;
-			temv.x = temp;
-			thisTransform.position = temv;
+			Vector3 cameraPos = thisTransform.position;
+			cameraPos.x = targetTransform.position.x;
+			thisTransform.position = cameraPos;
 		}
 		
 		// The limit flags are updated after the move, so the camera follows for one more frame.

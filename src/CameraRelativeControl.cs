@@ -32,10 +32,10 @@ public class CameraRelativeControl : MonoBehaviour
 		// the vertical.
 		direction.y = 0;
 		direction.Normalize();
-		Vector2 temp = new Vector2(Mathf.Abs(moveJoystick.padPosition.x), Mathf.Abs(moveJoystick.padPosition.y));
+		Vector2 absStick = new Vector2(Mathf.Abs(moveJoystick.padPosition.x), Mathf.Abs(moveJoystick.padPosition.y));
 		// Speed follows the larger stick axis. Pad (0.3, -0.8) gives 8 × 0.8 × 0.3 = 1.92 units
 		// per second.
-		direction *= speed * (temp.x > temp.y?temp.x: temp.y) * 0.3f;
+		direction *= speed * (absStick.x > absStick.y?absStick.x: absStick.y) * 0.3f;
 		// Gravity is added as a fixed velocity every frame, not accumulated, so Move keeps the
 		// character pressed down.
 		direction += Physics.gravity;
@@ -47,12 +47,11 @@ public class CameraRelativeControl : MonoBehaviour
 
 	public virtual void FaceMovementDirection()
 	{
-		bool boolTemp = true;
 		Vector3 horizontalVelocity = solider.velocity;
 		horizontalVelocity.y = 0;
-		Vector3 tempVec3 = new Vector3(moveFirestick.padPosition.x,0, moveFirestick.padPosition.y);
+		Vector3 aimDirection = new Vector3(moveFirestick.padPosition.x,0, moveFirestick.padPosition.y);
 		
-		if(turnFire == boolTemp)
+		if(turnFire == true)
 		{
 			if(MapSelect.isAutoAim == true && isEnemyIn == true)
 			{
@@ -63,11 +62,11 @@ public class CameraRelativeControl : MonoBehaviour
 			{
 				// A centred fire stick keeps the previous facing instead of passing a zero vector
 				// to forward.
-				if(tempVec3 == Vector3.zero)
-					tempVec3 = lastFaceDirection;
+				if(aimDirection == Vector3.zero)
+					aimDirection = lastFaceDirection;
 				
-				thisTransform.forward = tempVec3.normalized;
-				lastFaceDirection = tempVec3.normalized;
+				thisTransform.forward = aimDirection.normalized;
+				lastFaceDirection = aimDirection.normalized;
 			}
 		}
 		else

@@ -52,13 +52,12 @@ public class Control : MonoBehaviour
         rightTr = (Transform)Instantiate(rightCircle);
         // Both circles are parked at y 100 while their stick is untouched. Update moves them to
         // the press point and back.
-        int tempmax = 100;
-        Vector3 tempVecMax = rightTr.position;
-        tempVecMax.y = tempmax;
-        rightTr.position = tempVecMax;
-        tempVecMax = leftTr.position;
-        tempVecMax.y = tempmax;
-        leftTr.position = tempVecMax;
+        Vector3 circlePos = rightTr.position;
+        circlePos.y = 100;
+        rightTr.position = circlePos;
+        circlePos = leftTr.position;
+        circlePos.y = 100;
+        leftTr.position = circlePos;
 
         // suitFlag 1 multiplies move speed by 1.4, so speed 5 becomes 7 at full stick.
         if (MenuControl.suitFlag == 1)
@@ -73,12 +72,11 @@ public class Control : MonoBehaviour
 	
 	public virtual void FaceMovementDirection()
 	{
-		bool boolTemp = true;
 		Vector3 horizontalVelocity = character.velocity;
 		horizontalVelocity.y = 0;
-		Vector3 tempVec3 = new Vector3(rotateJoystick.position.x,0, rotateJoystick.position.y);
+		Vector3 aimDirection = new Vector3(rotateJoystick.position.x,0, rotateJoystick.position.y);
 
-		if(rotateJoystick.isTouched == boolTemp)
+		if(rotateJoystick.isTouched == true)
 		{
 			// With auto-aim on, the stick direction is ignored. If no enemy is detected, the
 			// facing stays unchanged while aiming.
@@ -88,7 +86,7 @@ public class Control : MonoBehaviour
 					thisTransform.forward = closestDistanceEnemy.normalized;
 			}
 			else	
-				thisTransform.forward = tempVec3.normalized;	
+				thisTransform.forward = aimDirection.normalized;	
 		}	
 		else
 			if(horizontalVelocity.magnitude > 0.1f)
@@ -111,13 +109,12 @@ public class Control : MonoBehaviour
 	// Update is called once per frame
 	public virtual void Update ()
 	{
-        bool tempBool = true;
 		Vector3 direction = cameraTransform.TransformDirection(new Vector3(moveJoystick.position.x, 0, moveJoystick.position.y));
 		direction.y = 0;
 		direction.Normalize();
         
-		Vector2 temp = new Vector2(Mathf.Abs(moveJoystick.position.x), Mathf.Abs(moveJoystick.position.y));
-		direction *= speedFromSuit * speed * (temp.x > temp.y?temp.x: temp.y);
+		Vector2 absStick = new Vector2(Mathf.Abs(moveJoystick.position.x), Mathf.Abs(moveJoystick.position.y));
+		direction *= speedFromSuit * speed * (absStick.x > absStick.y?absStick.x: absStick.y);
 		direction += velocity;
 		direction += Physics.gravity;
 		direction *= Time.deltaTime;
@@ -128,7 +125,7 @@ public class Control : MonoBehaviour
 
 		// While paused, both sticks are reset and disabled every frame. They stay disabled until
 		// OnableButton is called.
-		if(GUIPauseControler.isPause == tempBool)
+		if(GUIPauseControler.isPause == true)
 		{
 			DisableButton();
 		}	
@@ -136,7 +133,7 @@ public class Control : MonoBehaviour
 		{
 			// The touch flags make press actions run once per press and release actions once per
 			// release.
-			if(moveJoystick.isTouched == tempBool && touchFlagLeft == true)
+			if(moveJoystick.isTouched == true && touchFlagLeft == true)
 			{
 				// Converts the stick's screen centre through the GUI camera, using the circle's
 				// own z as depth.
@@ -147,14 +144,13 @@ public class Control : MonoBehaviour
 
 			if(moveJoystick.isTouched == false && touchFlagLeft == false)
 			{
-				int tempInt = 100;
-				Vector3 tempVector = leftTr.position;
-				tempVector.y = tempInt;
-				leftTr.position = tempVector;
+				Vector3 circlePos = leftTr.position;
+				circlePos.y = 100;
+				leftTr.position = circlePos;
 				touchFlagLeft = true;
 			}
 
-			if(rotateJoystick.isTouched == tempBool && touchFlag == true)
+			if(rotateJoystick.isTouched == true && touchFlag == true)
 			{
 				// All fire components start together on the press frame and stop together on
 				// release, so they stay in step.
@@ -177,10 +173,9 @@ public class Control : MonoBehaviour
 				paodanLau.StopFire();
 				
 				touchFlag = true;
-				int tempInt = 100;
-				Vector3 tempVector = rightTr.position;
-				tempVector.y = tempInt;
-				rightTr.position = tempVector;
+				Vector3 circlePos = rightTr.position;
+				circlePos.y = 100;
+				rightTr.position = circlePos;
 			}
 		}
 	}

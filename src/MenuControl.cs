@@ -162,11 +162,10 @@ public class MenuControl : MonoBehaviour {
 			
 			adControl.iniAdControl();
 			//出场动画
-			float rydy=0;
 			// runda is placed at y=0 here and moved to y=10 by Update after 1.2 s, so it shows
 			// only briefly on the first load.
 			Vector3 runPos=runda.position;
-			runPos.y=rydy;
+			runPos.y=0;
 			runda.position=runPos;
 		}
 		
@@ -177,10 +176,9 @@ public class MenuControl : MonoBehaviour {
 		//出场动画
 		if(Time.timeSinceLevelLoad>1.2f)
 		{
-			float rydyy=10;
-			Vector3 runPos1=runda.position;
-			runPos1.y=rydyy;
-			runda.position=runPos1;
+			Vector3 runPos=runda.position;
+			runPos.y=10;
+			runda.position=runPos;
 		}
 		
 		// Escape is ignored for the first 0.7 s after the scene loads.
@@ -239,19 +237,16 @@ public class MenuControl : MonoBehaviour {
 	/// </summary>
 	public void ShowTu0()  //tu0显示出来
 	{
-		float tdy=0;
 		Vector3 tu0Pos=tu0.position;
-		tu0Pos.y=tdy;
+		tu0Pos.y=0;
 		tu0.position=tu0Pos;
 		
-		float tdy2=10;
 		Vector3 tu2Pos=tu2.position;
-		tu2Pos.y=tdy2;
+		tu2Pos.y=10;
 		tu2.position=tu2Pos;
 		
-		float tdy1=10;
 		Vector3 tu1Pos=tu1.position;
-		tu1Pos.y=tdy1;
+		tu1Pos.y=10;
 		tu1.position=tu1Pos;
 		
 		isInTur=true;
@@ -259,60 +254,51 @@ public class MenuControl : MonoBehaviour {
 	
 	public void ShowTu1()  //tu1显示出来
 	{
-		float tdy=1.65f;
-		Vector3 tu0Pos=tu1.position;
-		tu0Pos.y=tdy;
-		tu1.position=tu0Pos;
+		Vector3 tu1Pos=tu1.position;
+		tu1Pos.y=1.65f;
+		tu1.position=tu1Pos;
 		
-		float tdy2=10;
 		Vector3 tu2Pos=tu2.position;
-		tu2Pos.y=tdy2;
+		tu2Pos.y=10;
 		tu2.position=tu2Pos;
 		
-		float tdy1=10;
-		Vector3 tu1Pos=tu0.position;
-		tu1Pos.y=tdy1;
-		tu0.position=tu1Pos;
+		Vector3 tu0Pos=tu0.position;
+		tu0Pos.y=10;
+		tu0.position=tu0Pos;
 		
 		isInTur=true;
 	}
 	
 	public void ShowTu2()  //tu2显示出来
 	{
-		float tdy=1.8f;
-		Vector3 tu0Pos=tu2.position;
-		tu0Pos.y=tdy;
-		tu2.position=tu0Pos;
+		Vector3 tu2Pos=tu2.position;
+		tu2Pos.y=1.8f;
+		tu2.position=tu2Pos;
 		
-		float tdy2=10;
-		Vector3 tu2Pos=tu1.position;
-		tu2Pos.y=tdy2;
-		tu1.position=tu2Pos;
+		Vector3 tu1Pos=tu1.position;
+		tu1Pos.y=10;
+		tu1.position=tu1Pos;
 		
-		float tdy1=10;
-		Vector3 tu1Pos=tu0.position;
-		tu1Pos.y=tdy1;
-		tu0.position=tu1Pos;
+		Vector3 tu0Pos=tu0.position;
+		tu0Pos.y=10;
+		tu0.position=tu0Pos;
 		
 		isInTur=true;
 	}
 	
 	public void BackTu()  //隐藏所有tu
 	{
-		float tdy=10;
-		Vector3 tu0Pos=tu2.position;
-		tu0Pos.y=tdy;
-		tu2.position=tu0Pos;
+		Vector3 tu2Pos=tu2.position;
+		tu2Pos.y=10;
+		tu2.position=tu2Pos;
 		
-		float tdy2=tdy;
-		Vector3 tu2Pos=tu1.position;
-		tu2Pos.y=tdy2;
-		tu1.position=tu2Pos;
+		Vector3 tu1Pos=tu1.position;
+		tu1Pos.y=10;
+		tu1.position=tu1Pos;
 		
-		float tdy1=tdy;
-		Vector3 tu1Pos=tu0.position;
-		tu1Pos.y=tdy1;
-		tu0.position=tu1Pos;
+		Vector3 tu0Pos=tu0.position;
+		tu0Pos.y=10;
+		tu0.position=tu0Pos;
 		
 		isInTur=false;
 		// Stored so Update can block quitting for 0.8 s after a page is closed.

@@ -29,7 +29,7 @@ public class PaodanMissile : MonoBehaviour {
 
 		Quaternion rotation=Quaternion.FromToRotation(Vector3.up,contact.normal);
 		
-		Transform temp=(Transform)Instantiate(explosion,contact.point,rotation);
+		Instantiate(explosion,contact.point,rotation);
 
 	}
 	

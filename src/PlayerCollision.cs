@@ -194,7 +194,7 @@ public  class PlayerCollision : MonoBehaviour
 		{ 
 			if(isNoDie==false)
 				playerLife--;
-			Transform bloodTemp = (Instantiate(hitParticlePlayer, transform.position+new Vector3(0,-0.4f,0),transform.rotation) as Transform); 
+			Instantiate(hitParticlePlayer, transform.position+new Vector3(0,-0.4f,0),transform.rotation); 
 			AudioSource.PlayClipAtPoint(hurtSound, transform.position,0.4f);
 		}
 	}
@@ -294,8 +294,7 @@ public  class PlayerCollision : MonoBehaviour
 			if(isBiaoxue==true)
 			{
 				isBiaoxue = false;   // 控制一次人的九次特效
-				Transform bloodTemp;
-				bloodTemp = (Instantiate(dieParticlePlayer, transform.position+new Vector3(0,-0.4f,0),transform.rotation) as Transform); 
+				Instantiate(dieParticlePlayer, transform.position+new Vector3(0,-0.4f,0),transform.rotation); 
 				AudioSource.PlayClipAtPoint(dieSound, transform.position,0.8f);
 
 

@@ -27,7 +27,7 @@ public class SimplePaodan : MonoBehaviour
         // Turns the explosion so its up axis matches the surface normal.
         var rot = Quaternion.FromToRotation(Vector3.up, contact.normal);
 
-        var prefab = Instantiate(explosion, contact.point, rot);
+        Instantiate(explosion, contact.point, rot);
     }
 
     public virtual void OnEnable()
@@ -45,7 +45,7 @@ public class SimplePaodan : MonoBehaviour
     {
         if (Time.timeSinceLevelLoad > spawnTime + lifeTime)
         {
-            var prefab = Instantiate(explosion, tr.position, tr.rotation);
+            Instantiate(explosion, tr.position, tr.rotation);
 
             Spawner.Destroy(gameObject);
         }

@@ -56,9 +56,9 @@ public class enemyControllerGreen : MonoBehaviour {
 		enemySPosition = mainCamera.WorldToScreenPoint(_transform.position);
 		sqrScreenDistance = new Vector2(enemySPosition.x - mainCamera.pixelWidth/2, enemySPosition.y - mainCamera.pixelHeight/2).sqrMagnitude;
 
-		Kcamera = (float)mainCamera.pixelHeight / (float)mainCamera.pixelWidth;
+		Kcamera = mainCamera.pixelHeight / mainCamera.pixelWidth;
 		headIconTr = headIcon.GetComponent(typeof(Transform)) as Transform;
-		headIconInstance =  Spawner.Spawn(headIcon, headIconTr.position, headIconTr.rotation) as GameObject;
+		headIconInstance =  Spawner.Spawn(headIcon, headIconTr.position, headIconTr.rotation);
 		headRender = headIconInstance.GetComponent(typeof(MeshRenderer)) as MeshRenderer;
 		headIconInstanceTr = headIconInstance.GetComponent(typeof(Transform)) as Transform;
 	}
@@ -99,7 +99,7 @@ public class enemyControllerGreen : MonoBehaviour {
 			Destroy(_rigidbody);
 			enemyIsDie = true;
 			Spawner.Destroy (headIconInstance);
-			Transform particleInstance = Instantiate(dieParticleBlue, transform.position + new Vector3(0,1,0),  transform.rotation) as Transform;
+			Instantiate(dieParticleBlue, transform.position + new Vector3(0,1,0),  transform.rotation);
 		}
 		// Destroy is re-requested every frame while dying; the 0.5 s timer lets the die animation
 		// show.
@@ -147,8 +147,8 @@ public class enemyControllerGreen : MonoBehaviour {
 			// handled separately to avoid dividing by zero.
 			Krelative = (enemySPosition.y - mainCamera.pixelHeight /2) / (enemySPosition.x - mainCamera.pixelWidth /2);
 			if(enemySPosition.x == mainCamera.pixelWidth /2){
-				headRender.enabled = enemySPosition.y > ((float)mainCamera.pixelHeight + headOffset) || enemySPosition.y < (0 - headOffset);
-				if( enemySPosition.y > ((float)mainCamera.pixelHeight + headOffset)) borderHeadY = (float)mainCamera.pixelHeight - (float)iconOffset;
+				headRender.enabled = enemySPosition.y > (mainCamera.pixelHeight + headOffset) || enemySPosition.y < (0 - headOffset);
+				if( enemySPosition.y > (mainCamera.pixelHeight + headOffset)) borderHeadY = mainCamera.pixelHeight - iconOffset;
 				if(enemySPosition.y < (0 - headOffset)) borderHeadY = 0 + iconOffset;
 				
 				borderHeadX = mainCamera.pixelWidth /2;
@@ -158,23 +158,23 @@ public class enemyControllerGreen : MonoBehaviour {
 				// the centre-to-enemy line crosses it.
 				if((Krelative >= (Kcamera) || Krelative <= (-Kcamera)) && enemySPosition.y > (mainCamera.pixelHeight + headOffset)){
 					headRender.enabled = true;
-					borderHeadX = (float)mainCamera.pixelWidth * 0.5f + ((float)mainCamera.pixelHeight * 0.5f / (float)Krelative);
-					borderHeadY = (float)mainCamera.pixelHeight - iconOffset;
+					borderHeadX = mainCamera.pixelWidth * 0.5f + (mainCamera.pixelHeight * 0.5f / Krelative);
+					borderHeadY = mainCamera.pixelHeight - iconOffset;
 				}
 				else if((Krelative >= (Kcamera) || Krelative <= (-Kcamera)) && enemySPosition.y < (0 - headOffset)){
 					headRender.enabled = true;
-					borderHeadX = (float)mainCamera.pixelWidth * 0.5f - ((float)mainCamera.pixelHeight * 0.5f /(float) Krelative);
+					borderHeadX = mainCamera.pixelWidth * 0.5f - (mainCamera.pixelHeight * 0.5f / Krelative);
 					borderHeadY = 0 + iconOffset;
 				}
 				else if(Krelative < (Kcamera) && Krelative > (-Kcamera) && enemySPosition.x > (mainCamera.pixelWidth + headOffset )){
 					headRender.enabled = true;
-					borderHeadX = (float)mainCamera.pixelWidth  - iconOffset;
-					borderHeadY = (float)mainCamera.pixelHeight * 0.5f + ((float)mainCamera.pixelWidth * 0.5f * (float)Krelative);
+					borderHeadX = mainCamera.pixelWidth  - iconOffset;
+					borderHeadY = mainCamera.pixelHeight * 0.5f + (mainCamera.pixelWidth * 0.5f * Krelative);
 				}
 				else if(Krelative < (Kcamera) && Krelative > (-Kcamera ) && enemySPosition.x < (0 - headOffset)){
 					headRender.enabled = true;
 					borderHeadX = 0 + iconOffset;
-					borderHeadY = (float)mainCamera.pixelHeight * 0.5f - ((float)mainCamera.pixelWidth * 0.5f * (float)Krelative);
+					borderHeadY = mainCamera.pixelHeight * 0.5f - (mainCamera.pixelWidth * 0.5f * Krelative);
 				}
 				else{
 					headRender.enabled = false;

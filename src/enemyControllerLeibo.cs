@@ -122,7 +122,7 @@ public class enemyControllerLeibo : MonoBehaviour {
 		Kcamera = mainCamera.pixelHeight / mainCamera.pixelWidth;
 		
 		headIconTr  = (Transform)headIcon.GetComponent(typeof(Transform));
-		headIconInstance = Spawner.Spawn(headIcon,headIconTr.position,headIconTr.rotation) as GameObject;
+		headIconInstance = Spawner.Spawn(headIcon,headIconTr.position,headIconTr.rotation);
 		headRender = (MeshRenderer)headIconInstance.GetComponent(typeof(MeshRenderer));        
 		headIconInstanceTr = (Transform)headIconInstance.GetComponent(typeof(Transform));
 		distanceToPlayer = Vector3.zero;
@@ -177,7 +177,7 @@ public class enemyControllerLeibo : MonoBehaviour {
 			Spawner.Destroy(headIconInstance);
 
 			// Dim a particle for the blue(pride) enemy BE DEAD
-			Transform clone= (Transform)Instantiate(dieParticleBlue,transform.position + new Vector3(0,1,0),transform.rotation);
+			Instantiate(dieParticleBlue,transform.position + new Vector3(0,1,0),transform.rotation);
 		}
 		// B. 敌人不死亡(离开屏幕就算死亡)
 		if(Mathf.Abs(_transform.position.x)  > 15 || Mathf.Abs(_transform.position.z) > 15) {

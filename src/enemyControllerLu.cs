@@ -123,7 +123,7 @@ public class enemyControllerLu : MonoBehaviour {
 		Kcamera = mainCamera.pixelHeight / mainCamera.pixelWidth;
 		
 		headIconTr  = (Transform)headIcon.GetComponent(typeof(Transform));
-		headIconInstance = Spawner.Spawn(headIcon,headIconTr.position,headIconTr.rotation) as GameObject;
+		headIconInstance = Spawner.Spawn(headIcon,headIconTr.position,headIconTr.rotation);
 		headRender = (MeshRenderer)headIconInstance.GetComponent(typeof(MeshRenderer));        
 		headIconInstanceTr = (Transform)headIconInstance.GetComponent(typeof(Transform));
 		

@@ -99,7 +99,7 @@ public class enemyControllerRed : MonoBehaviour
         headIconTr = headIcon.GetComponent(typeof(Transform)) as Transform;
         // The icon is a separate object spawned here, so it has to be removed on death or it stays
         // on the GUI layer.
-        headIconInstance = Spawner.Spawn(headIcon, headIconTr.position, headIconTr.rotation) as GameObject;
+        headIconInstance = Spawner.Spawn(headIcon, headIconTr.position, headIconTr.rotation);
         headRender = headIconInstance.GetComponent(typeof(MeshRenderer)) as MeshRenderer;
         headIconInstanceTr = headIconInstance.GetComponent(typeof(Transform)) as Transform;
 
@@ -168,7 +168,7 @@ public class enemyControllerRed : MonoBehaviour
             playerCol.addScore(20); // dead add score
             enemyIsDie = true;
             Spawner.Destroy(headIconInstance);
-            Transform particleInstance = Instantiate(dieParticleBlue, this.transform.position + new Vector3(0, 1, 0), this.transform.rotation) as Transform;
+            Instantiate(dieParticleBlue, this.transform.position + new Vector3(0, 1, 0), this.transform.rotation);
 
         }
 

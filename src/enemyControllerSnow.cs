@@ -98,7 +98,7 @@ public class enemyControllerSnow : MonoBehaviour
         headIconTr = headIcon.GetComponent(typeof(Transform)) as Transform;
         // The icon is a separate object spawned here, so it has to be removed on death or it stays
         // on the GUI layer.
-        headIconInstance = Spawner.Spawn(headIcon, headIconTr.position, headIconTr.rotation) as GameObject;
+        headIconInstance = Spawner.Spawn(headIcon, headIconTr.position, headIconTr.rotation);
         headRender = headIconInstance.GetComponent(typeof(MeshRenderer)) as MeshRenderer;
         headIconInstanceTr = headIconInstance.GetComponent(typeof(Transform)) as Transform;
 
@@ -169,7 +169,7 @@ public class enemyControllerSnow : MonoBehaviour
             Destroy(_rigidbody);
             Destroy(gameObject, 0.6f);
             Spawner.Destroy(headIconInstance);
-            Transform particleInstance = Instantiate(dieParticleBlue, this.transform.position + new Vector3(0, 1, 0), this.transform.rotation) as Transform;
+            Instantiate(dieParticleBlue, this.transform.position + new Vector3(0, 1, 0), this.transform.rotation);
         }
 
         /* 敌机离开照机视野则销毁 */

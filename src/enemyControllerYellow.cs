@@ -70,10 +70,10 @@ public class enemyControllerYellow : MonoBehaviour {
 		_transform = gameObject.GetComponent(typeof(Transform)) as Transform;
 		enemySPosition = mainCamera.WorldToScreenPoint(_transform.position);//目标世界坐标转屏幕坐标
 		sqrScreenDistance = new Vector2((enemySPosition.x - mainCamera.pixelWidth/2),(enemySPosition.y-mainCamera.pixelHeight/2)).sqrMagnitude;
-		Kcamera = (float) mainCamera.pixelHeight/mainCamera.pixelWidth;
+		Kcamera = mainCamera.pixelHeight/mainCamera.pixelWidth;
 
 		headIconTr = headIcon.GetComponent(typeof(Transform))as Transform;
-		headIconInstance = Spawner.Spawn(headIcon,headIconTr.position,headIconTr.rotation) as GameObject;
+		headIconInstance = Spawner.Spawn(headIcon,headIconTr.position,headIconTr.rotation);
 		headRender = headIconInstance.GetComponent(typeof(MeshRenderer)) as MeshRenderer;
 		headIconInstanceTr = headIconInstance.GetComponent(typeof(Transform)) as Transform;
 
@@ -278,7 +278,7 @@ public class enemyControllerYellow : MonoBehaviour {
 	public virtual void bombHit () 
 	{
 		//生成爆炸特效
-		Transform dieParticleYellowTr = Instantiate(dieParticleYellow,_transform.position + new Vector3(0,1,1),Quaternion.identity) as Transform;
+		Instantiate(dieParticleYellow,_transform.position + new Vector3(0,1,1),Quaternion.identity);
 
 		//设定碰撞体重新包围敌人，并获得每个碰撞体
 		Collider[] hitColliders = Physics.OverlapSphere(_transform.position, bombHitRidus, ~(ignoreLayers.value));

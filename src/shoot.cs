@@ -12,6 +12,6 @@ public class shoot : MonoBehaviour {
 	/// </summary>
 	public void shootBullet(){
 
-		Transform instantTrans = Instantiate(fireBulletPrefab, transform.position, transform.rotation) as Transform;
+		Instantiate(fireBulletPrefab, transform.position, transform.rotation);
 	}
 }
