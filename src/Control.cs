@@ -43,8 +43,8 @@ public class Control : MonoBehaviour
 
         animationCon = (AnimationController)GameObject.Find("Player").GetComponent(typeof(AnimationController));
 
-        autoFireLeft = (AutoFire)GameObject.Find("/Player/chicken/rightGunCube").GetComponent(typeof(AutoFire));
-        autoFireRight = (AutoFire)GameObject.Find("/Player/chicken/leftGunCube").GetComponent(typeof(AutoFire));
+        autoFireRight = (AutoFire)GameObject.Find("/Player/chicken/rightGunCube").GetComponent(typeof(AutoFire));
+        autoFireLeft = (AutoFire)GameObject.Find("/Player/chicken/leftGunCube").GetComponent(typeof(AutoFire));
         paodanLau = (paodanLauncher)GameObject.Find("/Player/chicken/paodanCube").GetComponent(typeof(paodanLauncher));
 
         GuiCamera = (Camera)GameObject.FindWithTag("GUICamera").GetComponent(typeof(Camera));
@@ -100,8 +100,8 @@ public class Control : MonoBehaviour
 		moveJoystick.Disable();
 		rotateJoystick.Disable();
 		animationCon.StopFire();
-		autoFireLeft.OnStopFire();
 		autoFireRight.OnStopFire();
+		autoFireLeft.OnStopFire();
 		paodanLau.StopFire();
 		enabled = false;
 	}
@@ -155,8 +155,8 @@ public class Control : MonoBehaviour
 				// All fire components start together on the press frame and stop together on
 				// release, so they stay in step.
 				animationCon.StartFire();
-				autoFireLeft.OnStartFire();	
-				autoFireRight.OnStartFire();
+				autoFireRight.OnStartFire();	
+				autoFireLeft.OnStartFire();
 				paodanLau.StartFire();
 				touchFlag = false;
 
@@ -168,8 +168,8 @@ public class Control : MonoBehaviour
 			if(rotateJoystick.isTouched == false && touchFlag == false)
 			{
 				animationCon.StopFire();
-				autoFireLeft.OnStopFire();	
-				autoFireRight.OnStopFire();
+				autoFireRight.OnStopFire();	
+				autoFireLeft.OnStopFire();
 				paodanLau.StopFire();
 				
 				touchFlag = true;

@@ -78,7 +78,7 @@ public class EZGUIControler : MonoBehaviour
 		public bool isShowOnce = true;
 	
 		private SecurityCode ReCode;
-		private string tempToRe = "0";
+		private string encryptedValue = "0";
 	
 		public virtual void  Start ()
 		{
@@ -513,24 +513,24 @@ public class EZGUIControler : MonoBehaviour
 					}
 				// Every record is saved encrypted under its own short key. The same keys are used
 				// in showWin, so they must stay the same across both places.
-				tempToRe = ReCode.Encrypt(MenuControl.playerTotalGold.ToString()) ;
-				PlayerPrefs.SetString("zjb",tempToRe);
-				tempToRe = ReCode.Encrypt(MenuControl.finalWave1.ToString()) ;
-				PlayerPrefs.SetString("zhyi",tempToRe);
-				tempToRe = ReCode.Encrypt(MenuControl.highestScore1.ToString()) ;
-				PlayerPrefs.SetString("zgyi",tempToRe);
-				tempToRe = ReCode.Encrypt(MenuControl.finalWave2.ToString()) ;
-				PlayerPrefs.SetString("zher" ,tempToRe);
-				tempToRe = ReCode.Encrypt(MenuControl.highestScore2.ToString()) ;
-				PlayerPrefs.SetString("zger",tempToRe);
-				tempToRe = ReCode.Encrypt(MenuControl.finalWave3.ToString()) ;
-				PlayerPrefs.SetString("zhsa" ,tempToRe);
-				tempToRe = ReCode.Encrypt(MenuControl.highestScore3.ToString()) ;
-				PlayerPrefs.SetString("zgsa",tempToRe);
-				tempToRe = ReCode.Encrypt(MenuControl.finalWaveNew.ToString()) ;
-				PlayerPrefs.SetString("zhxi" ,tempToRe);
-				tempToRe = ReCode.Encrypt(MenuControl.highestScoreNew.ToString()) ;
-				PlayerPrefs.SetString("zgxi",tempToRe);
+				encryptedValue = ReCode.Encrypt(MenuControl.playerTotalGold.ToString()) ;
+				PlayerPrefs.SetString("zjb",encryptedValue);
+				encryptedValue = ReCode.Encrypt(MenuControl.finalWave1.ToString()) ;
+				PlayerPrefs.SetString("zhyi",encryptedValue);
+				encryptedValue = ReCode.Encrypt(MenuControl.highestScore1.ToString()) ;
+				PlayerPrefs.SetString("zgyi",encryptedValue);
+				encryptedValue = ReCode.Encrypt(MenuControl.finalWave2.ToString()) ;
+				PlayerPrefs.SetString("zher" ,encryptedValue);
+				encryptedValue = ReCode.Encrypt(MenuControl.highestScore2.ToString()) ;
+				PlayerPrefs.SetString("zger",encryptedValue);
+				encryptedValue = ReCode.Encrypt(MenuControl.finalWave3.ToString()) ;
+				PlayerPrefs.SetString("zhsa" ,encryptedValue);
+				encryptedValue = ReCode.Encrypt(MenuControl.highestScore3.ToString()) ;
+				PlayerPrefs.SetString("zgsa",encryptedValue);
+				encryptedValue = ReCode.Encrypt(MenuControl.finalWaveNew.ToString()) ;
+				PlayerPrefs.SetString("zhxi" ,encryptedValue);
+				encryptedValue = ReCode.Encrypt(MenuControl.highestScoreNew.ToString()) ;
+				PlayerPrefs.SetString("zgxi",encryptedValue);
 			
 			
 		}
@@ -656,21 +656,21 @@ public class EZGUIControler : MonoBehaviour
 						}
 				}
 				
-				  tempToRe = ReCode.Encrypt  ( MenuControl.rankLevel1.ToString()) ;
-						PlayerPrefs.SetString("cjyi" ,tempToRe);
-						tempToRe = ReCode.Encrypt  ( MenuControl.rankLevel2.ToString()) ;
-						PlayerPrefs.SetString("cjer" ,tempToRe);
-						tempToRe = ReCode.Encrypt  ( MenuControl.rankLevel3.ToString()) ;
-						PlayerPrefs.SetString("cjsa",tempToRe);
-						tempToRe = ReCode.Encrypt  ( MenuControl.rankLevelNew.ToString()) ;
-						PlayerPrefs.SetString("cjxi" ,tempToRe);
-						tempToRe = ReCode.Encrypt  ( MenuControl.currentMaxLevel.ToString()) ;
-						PlayerPrefs.SetString("cjs",tempToRe);
+				  encryptedValue = ReCode.Encrypt  ( MenuControl.rankLevel1.ToString()) ;
+						PlayerPrefs.SetString("cjyi" ,encryptedValue);
+						encryptedValue = ReCode.Encrypt  ( MenuControl.rankLevel2.ToString()) ;
+						PlayerPrefs.SetString("cjer" ,encryptedValue);
+						encryptedValue = ReCode.Encrypt  ( MenuControl.rankLevel3.ToString()) ;
+						PlayerPrefs.SetString("cjsa",encryptedValue);
+						encryptedValue = ReCode.Encrypt  ( MenuControl.rankLevelNew.ToString()) ;
+						PlayerPrefs.SetString("cjxi" ,encryptedValue);
+						encryptedValue = ReCode.Encrypt  ( MenuControl.currentMaxLevel.ToString()) ;
+						PlayerPrefs.SetString("cjs",encryptedValue);
 						
-						tempToRe = ReCode.Encrypt  ( MenuControl.maxRankNum.ToString()) ;
-						PlayerPrefs.SetString("zdg",tempToRe);
-						tempToRe = ReCode.Encrypt  ( MenuControl.playerTotalGold.ToString()) ;
-						PlayerPrefs.SetString("zjb",tempToRe);
+						encryptedValue = ReCode.Encrypt  ( MenuControl.maxRankNum.ToString()) ;
+						PlayerPrefs.SetString("zdg",encryptedValue);
+						encryptedValue = ReCode.Encrypt  ( MenuControl.playerTotalGold.ToString()) ;
+						PlayerPrefs.SetString("zjb",encryptedValue);
 		}
 
 		public virtual void  UnlockAchive1 ()
@@ -713,19 +713,19 @@ public class EZGUIControler : MonoBehaviour
 		public virtual int  ChangeRankState ( int rankLevel , int whichRank , int stateNum  )
 		{
 				int tempRankNum=0;
-				int tempRankNum2  =1 ;
+				int placeValue  =1 ;
 				// This builds the place value of the target digit, 10^(whichRank-1). For whichRank
 				// 3 it is 100.
 				for(tempRankNum = 1 ;tempRankNum<whichRank ; tempRankNum++)
 				
-						tempRankNum2 *= 10;
+						placeValue *= 10;
 						
 						
 				tempRankNum = CallRankState(rankLevel,whichRank);
 				// The old digit is swapped for the new one in place. For example, 321 with rank 2
 				// set to 3: 321 - 2*10 + 3*10 = 331. A stateNum above 9 would carry into the next
 				// rank's digit.
-				rankLevel = rankLevel - tempRankNum*tempRankNum2 + stateNum*tempRankNum2; 
+				rankLevel = rankLevel - tempRankNum*placeValue + stateNum*placeValue; 
 				
 				Debug.Log("ChangeRankState" + rankLevel);
 				return rankLevel ;
@@ -788,8 +788,8 @@ public class EZGUIControler : MonoBehaviour
 									
 									if(MenuControl.currentBRNum <1)	MenuControl.currentBBID = 0;
 									
-									tempToRe = ReCode.Encrypt(MenuControl.currentBRNum.ToString()) ;
-									PlayerPrefs.SetString("hlzd",tempToRe);
+									encryptedValue = ReCode.Encrypt(MenuControl.currentBRNum.ToString()) ;
+									PlayerPrefs.SetString("hlzd",encryptedValue);
 							 break;
 						case 2:
 								MenuControl.currentFireNum--;
@@ -816,8 +816,8 @@ public class EZGUIControler : MonoBehaviour
 						
 						
 				}
-				tempToRe = ReCode.Encrypt(MenuControl.currentBBID.ToString()) ;
-				PlayerPrefs.SetString("jbzd",tempToRe);
+				encryptedValue = ReCode.Encrypt(MenuControl.currentBBID.ToString()) ;
+				PlayerPrefs.SetString("jbzd",encryptedValue);
 				
 		}
 

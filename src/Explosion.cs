@@ -23,60 +23,60 @@ public class Explosion : MonoBehaviour {
 			
 			Collider[] cols = Physics.OverlapSphere(tr.position, radius,~ignoreLayers.value);
 			
-			enemyControllerYellow enemyCtrBullet;
-			enemyController enemyCtrBullet2;
-			enemyControllerGreen enemyCtrBullet3;
-			enemyControllerRed enemyCtrBullet4;
-			enemyControllerBoss enemyCtrBullet5;
-			enemyControllerLeibo enemyCtrBullet6;
-			enemyControllerLu enemyCtrBullet7;
-			enemyControllerSnow enemyCtrBullet8;
-			enemyControllerClown enemyCtrBullet9;
-			TowerLauncher towerLauBullet;
+			enemyControllerYellow yellowCtr;
+			enemyController blueCtr;
+			enemyControllerGreen purpleCtr;
+			enemyControllerRed redCtr;
+			enemyControllerBoss jianCtr;
+			enemyControllerLeibo leiboCtr;
+			enemyControllerLu luCtr;
+			enemyControllerSnow snowCtr;
+			enemyControllerClown clownCtr;
+			TowerLauncher towerLau;
 			
 			foreach(Collider col in cols){
 				Debug.Log(".paodanHarm();");
 				if(col.gameObject.tag=="enemys"){
 					if(col.gameObject.name=="yellowEnemy" || col.gameObject.name=="yellowEnemy(Clone)"){
-						enemyCtrBullet=(enemyControllerYellow)col.gameObject.GetComponent(typeof(enemyControllerYellow));
-						enemyCtrBullet.paodanHarm();
+						yellowCtr=(enemyControllerYellow)col.gameObject.GetComponent(typeof(enemyControllerYellow));
+						yellowCtr.paodanHarm();
 					}
 					else if(col.gameObject.name=="blueEnemy(2)"||col.gameObject.name=="blueEnemy(2)(Clone)"||col.gameObject.name=="blueEnemy(3)"||col.gameObject.name=="blueEnemy(3)(Clone)"
 			 		||col.gameObject.name=="blueEnemy(4)"||col.gameObject.name=="blueEnemy(4)(Clone)"||col.gameObject.name=="blueEnemy(0)"||col.gameObject.name=="blueEnemy(0)(Clone)"){
-						enemyCtrBullet2=(enemyController)col.gameObject.GetComponent(typeof(enemyController));
-						enemyCtrBullet2.paodanHarm();
+						blueCtr=(enemyController)col.gameObject.GetComponent(typeof(enemyController));
+						blueCtr.paodanHarm();
 					}
 					else if(col.gameObject.name=="purpleEnemy"||col.gameObject.name=="purpleEnemy(Clone)"){
-						enemyCtrBullet3=(enemyControllerGreen)col.gameObject.GetComponent(typeof(enemyControllerGreen));
-						enemyCtrBullet3.paodanHarm();
+						purpleCtr=(enemyControllerGreen)col.gameObject.GetComponent(typeof(enemyControllerGreen));
+						purpleCtr.paodanHarm();
 					}
 					else if(col.gameObject.name=="redEnemy"||col.gameObject.name=="redEnemy(Clone)"){
-						enemyCtrBullet4=(enemyControllerRed)col.gameObject.GetComponent(typeof(enemyControllerRed));
-						enemyCtrBullet4.paodanHarm();
+						redCtr=(enemyControllerRed)col.gameObject.GetComponent(typeof(enemyControllerRed));
+						redCtr.paodanHarm();
 					}
 					else if(col.gameObject.name=="jianEnemy"||col.gameObject.name=="jianEnemy(Clone)"){
-						enemyCtrBullet5=(enemyControllerBoss)col.gameObject.GetComponent(typeof(enemyControllerBoss));
-						enemyCtrBullet5.paodanHarm();
+						jianCtr=(enemyControllerBoss)col.gameObject.GetComponent(typeof(enemyControllerBoss));
+						jianCtr.paodanHarm();
 					}
 					else if(col.gameObject.name=="leiboEnemy"||col.gameObject.name=="leiboEnemy(Clone)"){
-						enemyCtrBullet6=(enemyControllerLeibo)col.gameObject.GetComponent(typeof(enemyControllerLeibo));
-						enemyCtrBullet6.paodanHarm();
+						leiboCtr=(enemyControllerLeibo)col.gameObject.GetComponent(typeof(enemyControllerLeibo));
+						leiboCtr.paodanHarm();
 					}
 					else if(col.gameObject.name=="luEnemy"||col.gameObject.name=="luEnemy(Clone)"){
-						enemyCtrBullet7=(enemyControllerLu)col.gameObject.GetComponent(typeof(enemyControllerLu));
-						enemyCtrBullet7.paodanHarm();
+						luCtr=(enemyControllerLu)col.gameObject.GetComponent(typeof(enemyControllerLu));
+						luCtr.paodanHarm();
 					}
 					else if(col.gameObject.name=="snowEnemy"||col.gameObject.name=="snowEnemy(Clone)"){
-						enemyCtrBullet8=(enemyControllerSnow)col.gameObject.GetComponent(typeof(enemyControllerSnow));
-						enemyCtrBullet8.paodanHarm();
+						snowCtr=(enemyControllerSnow)col.gameObject.GetComponent(typeof(enemyControllerSnow));
+						snowCtr.paodanHarm();
 					}
 					else if(col.gameObject.name=="clownEnemy"||col.gameObject.name=="clownEnemy(Clone)"){
-						enemyCtrBullet9=(enemyControllerClown)col.gameObject.GetComponent(typeof(enemyControllerClown));
-						enemyCtrBullet9.paodanHarm();
+						clownCtr=(enemyControllerClown)col.gameObject.GetComponent(typeof(enemyControllerClown));
+						clownCtr.paodanHarm();
 					}
 					else if(col.gameObject.name=="Towers" ||col.gameObject.name=="Towers2" ||col.gameObject.name=="Towers3"){
-						towerLauBullet=(TowerLauncher)col.gameObject.GetComponent(typeof(TowerLauncher));
-						towerLauBullet.paodanHarm();
+						towerLau=(TowerLauncher)col.gameObject.GetComponent(typeof(TowerLauncher));
+						towerLau.paodanHarm();
 					}
 				}
 			}

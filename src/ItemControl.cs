@@ -10,8 +10,8 @@ public class ItemControl : MonoBehaviour {
 	private bool isDestroyed;
 	private float bagLiveTime;
 	
-	private MeshRenderer towerRender ;
-	private float towerFlashRate=1.5f;
+	private MeshRenderer bagRender ;
+	private float bagFlashRate=1.5f;
 	private Color colorStart = Color.white;
 	private Color colorEnd = Color.red;
 	private float duration = 1.0f;
@@ -20,7 +20,7 @@ public class ItemControl : MonoBehaviour {
 	// Use this for initialization
 	public virtual void OnEnable () {
 		bagPawnTime=Time.timeSinceLevelLoad;
-		towerRender = (MeshRenderer) gameObject.GetComponent(typeof(MeshRenderer));
+		bagRender = (MeshRenderer) gameObject.GetComponent(typeof(MeshRenderer));
 		isDestroyed=false;
 		bagLiveTime=10;
 	}
@@ -29,8 +29,8 @@ public class ItemControl : MonoBehaviour {
 	public virtual void Update () {
 		if(!isDestroyed)
 		if(Time.timeSinceLevelLoad > bagPawnTime + bagLiveTime-3 ){
-			lerp = Mathf.PingPong (towerFlashRate*Time.timeSinceLevelLoad, duration) / duration;
-			towerRender.material.color=Color.Lerp(colorStart,colorEnd,lerp);
+			lerp = Mathf.PingPong (bagFlashRate*Time.timeSinceLevelLoad, duration) / duration;
+			bagRender.material.color=Color.Lerp(colorStart,colorEnd,lerp);
 		}
 		if(Time.timeSinceLevelLoad > bagPawnTime + bagLiveTime &&!isDestroyed){
 			Instantiate(destroyWave, transform.position, transform.rotation);

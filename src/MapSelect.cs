@@ -135,7 +135,7 @@ public class MapSelect : MonoBehaviour
 	
 	private int thisRankState = 0;
 
-	private int num = 0;
+	private int rankIndex = 0;
 	
 	private Transform backTr;
 	
@@ -147,7 +147,7 @@ public class MapSelect : MonoBehaviour
 	
 	private SecurityCode Recode;
 	
-	private string tempToRe = "0";
+	private string encryptedValue = "0";
 	
 	public virtual void Start ()
 	{
@@ -341,23 +341,23 @@ public class MapSelect : MonoBehaviour
 							
 				isMaxFound = false;
 				
-				for( num = 0; num < 9; num++)
+				for( rankIndex = 0; rankIndex < 9; rankIndex++)
 				{
 					thisRankState = rankState % 10;
 					rankState = rankState / 10;
 					
-					rankBtnNew[num].SetToggleState(thisRankState.ToString());
+					rankBtnNew[rankIndex].SetToggleState(thisRankState.ToString());
 					
 					if(thisRankState == 5 )
 					{
-						rankBtnNew[num].Text = " ";
+						rankBtnNew[rankIndex].Text = " ";
 						
 						if(!isMaxFound){							
 							isMaxFound = true;
-							maxRankAva = num;
+							maxRankAva = rankIndex;
 						}
 					}else
-						rankBtnNew[num].Text = (num + 1).ToString();
+						rankBtnNew[rankIndex].Text = (rankIndex + 1).ToString();
 										
 				}
 				
@@ -379,23 +379,23 @@ public class MapSelect : MonoBehaviour
 							
 				isMaxFound = false;
 				
-				for( num = 0; num < 9; num++)
+				for( rankIndex = 0; rankIndex < 9; rankIndex++)
 				{
 					thisRankState = rankState % 10;
 					rankState = rankState / 10;
 					
-					rankBtn[num].SetToggleState(thisRankState.ToString());
+					rankBtn[rankIndex].SetToggleState(thisRankState.ToString());
 					
 					if(thisRankState == 5 )
 					{
-						rankBtn[num].Text = " ";
+						rankBtn[rankIndex].Text = " ";
 						
 						if(!isMaxFound){							
 							isMaxFound = true;
-							maxRankAva = num;
+							maxRankAva = rankIndex;
 						}
 					}else
-						rankBtn[num].Text = (num + 1).ToString();
+						rankBtn[rankIndex].Text = (rankIndex + 1).ToString();
 					
 				}
 				
@@ -417,24 +417,24 @@ public class MapSelect : MonoBehaviour
 				
 				isMaxFound = false;
 				
-				for( num = 0; num < 9; num++)
+				for( rankIndex = 0; rankIndex < 9; rankIndex++)
 				{					
 					thisRankState = rankState % 10;
 					rankState = rankState / 10;
 										
-					rankBtn2[num].SetToggleState(thisRankState.ToString());
+					rankBtn2[rankIndex].SetToggleState(thisRankState.ToString());
 					
 					
 					if(thisRankState == 5 )
 					{
-						rankBtn2[num].Text = " ";
+						rankBtn2[rankIndex].Text = " ";
 						
 						if(!isMaxFound){							
 							isMaxFound = true;
-							maxRankAva = num;
+							maxRankAva = rankIndex;
 						}
 					}else
-						rankBtn2[num].Text = (num + 1).ToString();
+						rankBtn2[rankIndex].Text = (rankIndex + 1).ToString();
 				}
 				
 				if(MenuControl.currentMaxLevel >= 2)
@@ -467,24 +467,24 @@ public class MapSelect : MonoBehaviour
 				
 				isMaxFound = false;
 				
-				for( num = 0; num < 9; num++)
+				for( rankIndex = 0; rankIndex < 9; rankIndex++)
 				{					
 					thisRankState = rankState % 10;
 					rankState = rankState / 10;
 										
-					rankBtn3[num].SetToggleState(thisRankState.ToString());
+					rankBtn3[rankIndex].SetToggleState(thisRankState.ToString());
 					
 					
 					if(thisRankState == 5 )
 					{
-						rankBtn3[num].Text = " ";
+						rankBtn3[rankIndex].Text = " ";
 						
 						if(!isMaxFound){							
 							isMaxFound = true;
-							maxRankAva = num;
+							maxRankAva = rankIndex;
 						}
 					}else
-						rankBtn3[num].Text = (num + 1).ToString();
+						rankBtn3[rankIndex].Text = (rankIndex + 1).ToString();
 				}
 				
 				if(MenuControl.currentMaxLevel >= 3)
@@ -1009,8 +1009,8 @@ public class MapSelect : MonoBehaviour
 		}
 		
 		
-		tempToRe = Recode.Encrypt(MenuControl.playerTotalGold.ToString());
-		PlayerPrefs.SetString("zjb",tempToRe);
+		encryptedValue = Recode.Encrypt(MenuControl.playerTotalGold.ToString());
+		PlayerPrefs.SetString("zjb",encryptedValue);
 		
 		freshData();
 		
@@ -1108,8 +1108,8 @@ public class MapSelect : MonoBehaviour
 			
 			audio.Play();
 			
-			tempToRe = Recode.Encrypt(MenuControl.playerTotalGold.ToString());
-			PlayerPrefs.SetString("zjb",tempToRe);
+			encryptedValue = Recode.Encrypt(MenuControl.playerTotalGold.ToString());
+			PlayerPrefs.SetString("zjb",encryptedValue);
 			
 			freshData();
 		}
@@ -1220,11 +1220,11 @@ public class MapSelect : MonoBehaviour
 	
 	public virtual void ShopOut()
 	{
-		tempToRe = Recode.Encrypt(MenuControl.currentBBID.ToString());
-		PlayerPrefs.SetString("jbzd",tempToRe);
+		encryptedValue = Recode.Encrypt(MenuControl.currentBBID.ToString());
+		PlayerPrefs.SetString("jbzd",encryptedValue);
 		
-		tempToRe = Recode.Encrypt(MenuControl.suitFlag.ToString());
-		PlayerPrefs.SetString("sdtz",tempToRe);
+		encryptedValue = Recode.Encrypt(MenuControl.suitFlag.ToString());
+		PlayerPrefs.SetString("sdtz",encryptedValue);
 		
 		MenuControl.isShop = false;
 		SetPosX(shopTr, 100);
@@ -1277,8 +1277,8 @@ public class MapSelect : MonoBehaviour
 	{
 		MenuControl.playerTotalGold += addedGold;
 		
-		tempToRe = Recode.Encrypt(MenuControl.playerTotalGold.ToString());
-		PlayerPrefs.SetString("zjb",tempToRe);
+		encryptedValue = Recode.Encrypt(MenuControl.playerTotalGold.ToString());
+		PlayerPrefs.SetString("zjb",encryptedValue);
 		
 		freshData();
 	}

@@ -339,15 +339,15 @@ public  class PlayerCollision : MonoBehaviour
 			{
 				// 判定对象周围的敌人，设置最近的敌人向量
 				Collider[] hitColliders = Physics.OverlapSphere (tr.position, 0.6f*waveHitRadius,~ignoreLayers.value);
-				Vector2 temp;
+				Vector2 offset;
 				for (int i = 0; i < hitColliders.Length; i++) 
 				{
 					if(hitColliders[i].gameObject.tag == "enemys") // 挑选出所有敌人
 					{
-						temp = new Vector2(tr.position.x - hitColliders[i].gameObject.transform.position.x ,
+						offset = new Vector2(tr.position.x - hitColliders[i].gameObject.transform.position.x ,
 						               tr.position.z - hitColliders[i].gameObject.transform.position.z);
-						if(temp.sqrMagnitude <= closestDistance.sqrMagnitude)
-							closestDistance = temp;
+						if(offset.sqrMagnitude <= closestDistance.sqrMagnitude)
+							closestDistance = offset;
 					}
 				}
 				if(closestDistance.sqrMagnitude < 0.36f*waveHitRadius*waveHitRadius)

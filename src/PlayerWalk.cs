@@ -9,7 +9,7 @@ public  class PlayerWalk : MonoBehaviour
 	public float runTime;
 	public float idleTime;
 	private float nextTime;
-	private bool flag = true;
+	private bool wasFiring = true;
 	public virtual void Start()
 	{
 
@@ -26,15 +26,15 @@ public  class PlayerWalk : MonoBehaviour
 		{
 			// 播放攻击动作
 			animationTarget.CrossFade("fire");
-			flag = true;
+			wasFiring = true;
 		}
 		else
 		{
 			animationTarget.CrossFade("run");
-			if(flag==true)
+			if(wasFiring==true)
 			{
 				nextTime = nextTime + runTime;
-				flag = false;
+				wasFiring = false;
 			}
 		}
 	}

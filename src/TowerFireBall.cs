@@ -79,13 +79,13 @@ public class TowerFireBall : MonoBehaviour
         }
 
         // The mask is inverted, so every layer except ignoreLayers is tested.
-        var Objects = Physics.OverlapSphere(tr.position, radius, ~ignoreLayers.value);
+        var hitColliders = Physics.OverlapSphere(tr.position, radius, ~ignoreLayers.value);
 
-        for (int i = 0, j = Objects.Length; i < j; i++) 
+        for (int i = 0, j = hitColliders.Length; i < j; i++) 
             {
-        if (Objects[i].gameObject.tag == "Player")
+        if (hitColliders[i].gameObject.tag == "Player")
                 {
-                    var col = (PlayerCollision) Objects[i].gameObject.GetComponent(typeof(PlayerCollision));
+                    var col = (PlayerCollision) hitColliders[i].gameObject.GetComponent(typeof(PlayerCollision));
                     col.harmFromEnemy();
                     Spawner.Destroy(gameObject);
 

@@ -30,7 +30,7 @@ public class enemyControllerSnow : MonoBehaviour
 
     // 跑，开火两个动作之间的转换 
     private bool runswitch = true;
-    private float tt;
+    private float lastRunTime;
 
     public int enemyLife = 20;
     public float separateDis;
@@ -223,10 +223,10 @@ public class enemyControllerSnow : MonoBehaviour
         }
 
         /* 下面函数用于enemy 跑，开火两个动作之间进行转换 */
-        if (runswitch == true) { tt = Time.timeSinceLevelLoad; }
-        // Example: entering range at t = 5.0 freezes tt there, so running may resume only after t
+        if (runswitch == true) { lastRunTime = Time.timeSinceLevelLoad; }
+        // Example: entering range at t = 5.0 freezes lastRunTime there, so running may resume only after t
         // = 6.0.
-        if (Time.timeSinceLevelLoad > (tt + 1))
+        if (Time.timeSinceLevelLoad > (lastRunTime + 1))
         {
             runswitch = true;
         }

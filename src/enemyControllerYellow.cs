@@ -155,7 +155,7 @@ public class enemyControllerYellow : MonoBehaviour {
 		
 		//设定碰撞体重新包围敌人，并获得每个碰撞体
 		Collider[] hitColliders = Physics.OverlapSphere(_transform.position + new Vector3(0.0f, 0.45f, 0.0f), radius, ~(ignoreLayers.value));
-		Transform yellowHitParticleTr;
+		Transform bulletTr;
 		
 		//遍历碰撞体
 		for (var j = 0;j < hitColliders.Length; j++)
@@ -164,8 +164,8 @@ public class enemyControllerYellow : MonoBehaviour {
 			{
 				paodanHarm();
 
-				yellowHitParticleTr = hitColliders[j].gameObject.GetComponent(typeof(Transform)) as Transform;
-				Instantiate(yellowHitParticle,yellowHitParticleTr.position,yellowHitParticleTr.rotation);
+				bulletTr = hitColliders[j].gameObject.GetComponent(typeof(Transform)) as Transform;
+				Instantiate(yellowHitParticle,bulletTr.position,bulletTr.rotation);
 
 				Spawner.Destroy(hitColliders[j].gameObject);
 			}
@@ -284,7 +284,7 @@ public class enemyControllerYellow : MonoBehaviour {
 		Collider[] hitColliders = Physics.OverlapSphere(_transform.position, bombHitRidus, ~(ignoreLayers.value));
 
 		PlayerCollision playerScript;
-		enemyController tmp;
+		enemyController enemyScript;
 
 		//遍历碰撞体
 		for (var j = 0;j < hitColliders.Length; j++)
@@ -302,11 +302,11 @@ public class enemyControllerYellow : MonoBehaviour {
 			}
 			else if(hitColliders[j].gameObject.tag == "enemys")
 			{
-				tmp = hitColliders[j].GetComponent<enemyController>();
-				if(tmp && !isHitPlayer)
+				enemyScript = hitColliders[j].GetComponent<enemyController>();
+				if(enemyScript && !isHitPlayer)
 				{
 					isHitPlayer = true;
-					tmp.playerHarm();
+					enemyScript.playerHarm();
 				}
 			}
 			else;

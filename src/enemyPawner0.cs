@@ -277,19 +277,19 @@ public class enemyPawner0 : MonoBehaviour
 	}
 	
 	public virtual void ChoicePwanPoint(){
-		int tempNumber;
+		int currentPawnNumber;
 		
 		// Needs at least two distinct indices; picks from the first five points only and never
 		// repeats the previous one.
 		while(true){
-			tempNumber = Mathf.FloorToInt(UnityEngine.Random.Range(0f,5f))%5;
+			currentPawnNumber = Mathf.FloorToInt(UnityEngine.Random.Range(0f,5f))%5;
 			
-			if(lastPawnNumber!=tempNumber) break;
+			if(lastPawnNumber!=currentPawnNumber) break;
 		}
 		
-		lastPawnNumber = tempNumber;
+		lastPawnNumber = currentPawnNumber;
 		
-		currentPawnPoint = pawnPoint[tempNumber];
+		currentPawnPoint = pawnPoint[currentPawnNumber];
 	}
 	
 	/// <summary>

@@ -44,10 +44,8 @@ public class fireStick : MonoBehaviour {
 		playerCo=GameObject.Find("Player").GetComponent(typeof(PlayerCollision)) as PlayerCollision;
 		animationCon=GameObject.Find("Player").GetComponent(typeof(AnimationController)) as AnimationController;
 
-		// The field names are crossed against the objects found, but both guns are always driven
-		// together, so the swap has no effect.
-		autoFireLeft=GameObject.Find("/Player/chicken/rightGunCube").GetComponent(typeof(AutoFire)) as AutoFire;
-		autoFireRight=GameObject.Find("/Player/chicken/leftGunCube").GetComponent(typeof(AutoFire)) as AutoFire;
+		autoFireRight=GameObject.Find("/Player/chicken/rightGunCube").GetComponent(typeof(AutoFire)) as AutoFire;
+		autoFireLeft=GameObject.Find("/Player/chicken/leftGunCube").GetComponent(typeof(AutoFire)) as AutoFire;
 		paodanLau=GameObject.Find("/Player/chicken/paodanCube").GetComponent(typeof(paodanLauncher)) as paodanLauncher;
 		turnOffButton();
 		touchCountNumber=0;	
@@ -120,8 +118,8 @@ public class fireStick : MonoBehaviour {
 	{
 		cameraRC.TurnFireIsOn();
 		animationCon.StartFire();
-		autoFireLeft.OnStartFire();
 		autoFireRight.OnStartFire();
+		autoFireLeft.OnStartFire();
 		paodanLau.StartFire();
 	}
 
@@ -129,8 +127,8 @@ public class fireStick : MonoBehaviour {
 	{
 		cameraRC.TurnFireIsOff();
 		animationCon.StopFire();
-		autoFireLeft.OnStopFire();
 		autoFireRight.OnStopFire();
+		autoFireLeft.OnStopFire();
 		paodanLau.StopFire();
 	}
 	
